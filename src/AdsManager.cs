@@ -35,6 +35,8 @@ public partial class AdsManager : MonoBehaviour
         LevelGetSkin,     //关卡界面换肤
         ProgressGetSkin,  //进度界面换肤
         GameOverMoreCoin, //结算界面加2倍金币
+        SpecialSkinFromSkinPanel,   //皮肤界面视频解锁特殊皮肤
+        SpecialSkinFromLevelFinish, //关卡完成视频解锁特殊皮肤
     }
 
     /// <summary>
@@ -192,11 +194,11 @@ public partial class AdsManager : MonoBehaviour
         // are tracked under this entry point.
         InterstitialType = from;
 
-        RenveVanHelper.SetAdsGameState();
+        MagicTavernHelper.SetAdsGameState();
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             UnityEngine.Debug.Log("网络不畅");
-            RenveVanHelper.TrackADS(EAdsType.interstitial.ToString(), (int)EActionType.Fail, (int)InterstitialType, RenveVanHelper.ADS_FAILED.NetworkNotReachable);
+            MagicTavernHelper.TrackADS(EAdsType.interstitial.ToString(), (int)EActionType.Fail, (int)InterstitialType, MagicTavernHelper.ADS_FAILED.NetworkNotReachable);
             if (onInsertClose != null)
             {
                 onInsertClose();
@@ -224,14 +226,14 @@ public partial class AdsManager : MonoBehaviour
             else
             {
                 UnityEngine.Debug.Log("<color=red>广告未准备好</color>");
-                RenveVanHelper.TrackADS(EAdsType.interstitial.ToString(), (int)EActionType.Fail, (int)InterstitialType, RenveVanHelper.ADS_FAILED.NotReady);
+                MagicTavernHelper.TrackADS(EAdsType.interstitial.ToString(), (int)EActionType.Fail, (int)InterstitialType, MagicTavernHelper.ADS_FAILED.NotReady);
                 if (onInsertClose != null) onInsertClose();
             }
         }
         else
         {
             UnityEngine.Debug.Log("<color=red>播放插屏-广告太频繁</color>");
-            RenveVanHelper.TrackADS(EAdsType.interstitial.ToString(), (int)EActionType.Fail, (int)InterstitialType, RenveVanHelper.ADS_FAILED.Cooldown);
+            MagicTavernHelper.TrackADS(EAdsType.interstitial.ToString(), (int)EActionType.Fail, (int)InterstitialType, MagicTavernHelper.ADS_FAILED.Cooldown);
             if (onInsertClose != null) onInsertClose();
         }
     }
@@ -245,7 +247,7 @@ public partial class AdsManager : MonoBehaviour
     {
         // The start handler runs once and is cleared. The clock is reset and the playing flag set
         // after it.
-        RenveVanHelper.TrackADS(EAdsType.interstitial.ToString(), (int)EActionType.Play, (int)InterstitialType, RenveVanHelper.ADS_FAILED.None);
+        MagicTavernHelper.TrackADS(EAdsType.interstitial.ToString(), (int)EActionType.Play, (int)InterstitialType, MagicTavernHelper.ADS_FAILED.None);
 
         if (InsertStartHandle != null)
         {
@@ -259,7 +261,7 @@ public partial class AdsManager : MonoBehaviour
     static void OnInserAdsClose()
     {
         // The clock is reset again at close, so the gap counts from when the ad was dismissed.
-        RenveVanHelper.TrackADS(EAdsType.interstitial.ToString(), (int)EActionType.Finish, (int)InterstitialType, RenveVanHelper.ADS_FAILED.None);
+        MagicTavernHelper.TrackADS(EAdsType.interstitial.ToString(), (int)EActionType.Finish, (int)InterstitialType, MagicTavernHelper.ADS_FAILED.None);
         if (InsertCloseHandle != null)
         {
             InsertCloseHandle();
@@ -281,11 +283,11 @@ public partial class AdsManager : MonoBehaviour
         // failed attempt.
         RewardStartHandle = onRewardStart;
         RewardCloseHandle = onRewardClose;
-        RenveVanHelper.SetAdsGameState();
+        MagicTavernHelper.SetAdsGameState();
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             UIManager.Instance.CreatFloatingTips(LocalizationSetting.Instance.GetString("1030"));//网络不畅
-            RenveVanHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Fail, (int)m_RewardVideoType, RenveVanHelper.ADS_FAILED.NetworkNotReachable);
+            MagicTavernHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Fail, (int)m_RewardVideoType, MagicTavernHelper.ADS_FAILED.NetworkNotReachable);
             return false;
         }
         if (WJUtils.IsGetFreeRewardVideoReady(false, ""))
@@ -294,7 +296,7 @@ public partial class AdsManager : MonoBehaviour
             return true;
         }
         UIManager.Instance.CreatFloatingTips(LocalizationSetting.Instance.GetString("1032"));  //广告未准备好
-        RenveVanHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Fail, (int)m_RewardVideoType, RenveVanHelper.ADS_FAILED.NotReady);
+        MagicTavernHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Fail, (int)m_RewardVideoType, MagicTavernHelper.ADS_FAILED.NotReady);
         return false;
     }
 
@@ -303,8 +305,8 @@ public partial class AdsManager : MonoBehaviour
     {
         IsPlayingFreeRewardVideo = true;
         UnityEngine.Debug.Log($"<color=red>{"开始播放激励视频"}</color>");
-        RenveVanHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Play, (int)m_RewardVideoType, RenveVanHelper.ADS_FAILED.None);
-        FacebookEventHelper.TrackRewardedVideoStart(m_RewardVideoType.ToString(), RenveVanHelper.RenveVanHelperLevel(EAdsType.rewardedVideo.ToString()));
+        MagicTavernHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Play, (int)m_RewardVideoType, MagicTavernHelper.ADS_FAILED.None);
+        FacebookEventHelper.TrackRewardedVideoStart(m_RewardVideoType.ToString(), MagicTavernHelper.RenveVanHelperLevel(EAdsType.rewardedVideo.ToString()));
         if (RewardStartHandle != null)
         {
             RewardStartHandle();
@@ -322,14 +324,14 @@ public partial class AdsManager : MonoBehaviour
         bool isGet = WJUtils.IsGetFreeUnlocked(getFreeLockKey);
         if (isGet)
         {
-            RenveVanHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Finish, (int)m_RewardVideoType, RenveVanHelper.ADS_FAILED.None);
-            FacebookEventHelper.TrackRewardedVideoRewardReceived(m_RewardVideoType.ToString(), RenveVanHelper.RenveVanHelperLevel(EAdsType.rewardedVideo.ToString()));
+            MagicTavernHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Finish, (int)m_RewardVideoType, MagicTavernHelper.ADS_FAILED.None);
+            FacebookEventHelper.TrackRewardedVideoRewardReceived(m_RewardVideoType.ToString(), MagicTavernHelper.RenveVanHelperLevel(EAdsType.rewardedVideo.ToString()));
         }
         else
         {
-            RenveVanHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Fail, (int)m_RewardVideoType, RenveVanHelper.ADS_FAILED.UserCancel);
+            MagicTavernHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Fail, (int)m_RewardVideoType, MagicTavernHelper.ADS_FAILED.UserCancel);
         }
-        FacebookEventHelper.TrackRewardedVideoEnd(m_RewardVideoType.ToString(), RenveVanHelper.RenveVanHelperLevel(EAdsType.rewardedVideo.ToString()));
+        FacebookEventHelper.TrackRewardedVideoEnd(m_RewardVideoType.ToString(), MagicTavernHelper.RenveVanHelperLevel(EAdsType.rewardedVideo.ToString()));
         // Cleared after one call, so each handler fires at most once per request.
         if (RewardCloseHandle != null)
         {
@@ -352,7 +354,7 @@ public partial class AdsManager : MonoBehaviour
 
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
-            RenveVanHelper.TrackADS(EAdsType.native.ToString(), (int)EActionType.Fail, (int)type, RenveVanHelper.ADS_FAILED.NetworkNotReachable);
+            MagicTavernHelper.TrackADS(EAdsType.native.ToString(), (int)EActionType.Fail, (int)type, MagicTavernHelper.ADS_FAILED.NetworkNotReachable);
             return;
         }
 
@@ -376,13 +378,13 @@ public partial class AdsManager : MonoBehaviour
                 float width = (b1.x - t.x);
                 float height = Math.Abs(c1.y - t.y);
                 m_NativeType = type;
-                RenveVanHelper.TrackADS(EAdsType.native.ToString(), (int)EActionType.Play, (int)m_NativeType, RenveVanHelper.ADS_FAILED.None);
+                MagicTavernHelper.TrackADS(EAdsType.native.ToString(), (int)EActionType.Play, (int)m_NativeType, MagicTavernHelper.ADS_FAILED.None);
                 CrossPromoView._instance.Show(x, y, width, height, 0, true, titleFontColor);
                 b_NativeIsOpening = true;
             }
             else
             {
-                RenveVanHelper.TrackADS(EAdsType.native.ToString(), (int)EActionType.Fail, (int)m_NativeType, RenveVanHelper.ADS_FAILED.NotReady);
+                MagicTavernHelper.TrackADS(EAdsType.native.ToString(), (int)EActionType.Fail, (int)m_NativeType, MagicTavernHelper.ADS_FAILED.NotReady);
                 UnityEngine.Debug.Log("Native is not ready");
             }
         }
@@ -423,7 +425,7 @@ public partial class AdsManager : MonoBehaviour
 
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
-            RenveVanHelper.TrackADS(EAdsType.showCross.ToString(), (int)EActionType.Fail, (int)type, RenveVanHelper.ADS_FAILED.NetworkNotReachable);
+            MagicTavernHelper.TrackADS(EAdsType.showCross.ToString(), (int)EActionType.Fail, (int)type, MagicTavernHelper.ADS_FAILED.NetworkNotReachable);
             return;
         }
 
@@ -455,14 +457,14 @@ public partial class AdsManager : MonoBehaviour
                     height = (float)Math.Abs((t.y - c1.y) / Math.Cos(a1));
                 }
                 m_CrossType = type;
-                RenveVanHelper.TrackADS(EAdsType.showCross.ToString(), (int)EActionType.Play, (int)m_CrossType, RenveVanHelper.ADS_FAILED.None);
+                MagicTavernHelper.TrackADS(EAdsType.showCross.ToString(), (int)EActionType.Play, (int)m_CrossType, MagicTavernHelper.ADS_FAILED.None);
                 // The rotation is passed negated.
                 CrossPromoView._instance.Show(x, y, width, height, -tran.eulerAngles.z);
                 b_CrossIsOpening = true;
             }
             else
             {
-                RenveVanHelper.TrackADS(EAdsType.showCross.ToString(), (int)EActionType.Fail, (int)m_CrossType, RenveVanHelper.ADS_FAILED.NotReady);
+                MagicTavernHelper.TrackADS(EAdsType.showCross.ToString(), (int)EActionType.Fail, (int)m_CrossType, MagicTavernHelper.ADS_FAILED.NotReady);
                 UnityEngine.Debug.Log("Cross is not ready");
             }
         }
@@ -487,28 +489,28 @@ public partial class AdsManager : MonoBehaviour
         if (action == 1)
         {
             UnityEngine.Debug.Log($"<color=red>{"Banner"}</color>");
-            RenveVanHelper.TrackADS(EAdsType.banner.ToString(), (int)EActionType.Click, 1, RenveVanHelper.ADS_FAILED.None);
+            MagicTavernHelper.TrackADS(EAdsType.banner.ToString(), (int)EActionType.Click, 1, MagicTavernHelper.ADS_FAILED.None);
         }
         else if (action == 2)
         { 
             UnityEngine.Debug.Log($"<color=red>{"点击插屏"}</color>");
-            RenveVanHelper.TrackADS(EAdsType.interstitial.ToString(), 4, (int)InterstitialType, RenveVanHelper.ADS_FAILED.None);
+            MagicTavernHelper.TrackADS(EAdsType.interstitial.ToString(), 4, (int)InterstitialType, MagicTavernHelper.ADS_FAILED.None);
         }
         else if (action == 3)
         {
             UnityEngine.Debug.Log($"<color=red>{"点击激励"}</color>");
-            RenveVanHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Click, (int)m_RewardVideoType, RenveVanHelper.ADS_FAILED.None);
-            FacebookEventHelper.TrackRewardedVideoClick(m_RewardVideoType.ToString(), RenveVanHelper.RenveVanHelperLevel(EAdsType.rewardedVideo.ToString()));
+            MagicTavernHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Click, (int)m_RewardVideoType, MagicTavernHelper.ADS_FAILED.None);
+            FacebookEventHelper.TrackRewardedVideoClick(m_RewardVideoType.ToString(), MagicTavernHelper.RenveVanHelperLevel(EAdsType.rewardedVideo.ToString()));
         }
         else if (action == 4)
         {
             UnityEngine.Debug.Log($"<color=red>{"点击交叉推广"}</color>");
-            RenveVanHelper.TrackADS(EAdsType.showCross.ToString(), 4, (int)m_CrossType, RenveVanHelper.ADS_FAILED.None);
+            MagicTavernHelper.TrackADS(EAdsType.showCross.ToString(), 4, (int)m_CrossType, MagicTavernHelper.ADS_FAILED.None);
         }
         else if (action == 6)
         {
             UnityEngine.Debug.Log($"<color=red>{"点击信息流广告"}</color>");
-            RenveVanHelper.TrackADS(EAdsType.native.ToString(), (int)EActionType.Click, (int)m_NativeType, RenveVanHelper.ADS_FAILED.None);
+            MagicTavernHelper.TrackADS(EAdsType.native.ToString(), (int)EActionType.Click, (int)m_NativeType, MagicTavernHelper.ADS_FAILED.None);
         }
     }
 }

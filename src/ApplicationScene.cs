@@ -19,7 +19,7 @@ public class ApplicationScene : WJApplication
         
         //如果是国际版则default，对AB进行实验
         //如果是国内版本则对Default版本进行实验
-        if (GameSetting.AppPlatform == Common.PackageType.International)
+        if (GameSetting.AppPlatform == PlatformVersion.International)
         {
             GameData.SetUserABTest(true);
         }

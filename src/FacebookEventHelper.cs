@@ -83,7 +83,7 @@ public class FacebookEventHelper : MonoBehaviour
 
 			// Writes into the caller's dictionary. Add throws if it already holds "confversion",
 			// so one dictionary cannot be sent twice. A null dictionary throws as well.
-			parameters.Add("confversion", RenveVanHelper.GetConfVersion());
+			parameters.Add("confversion", MagicTavernHelper.GetConfVersion());
 			FB.LogAppEvent(eventName, null, parameters);
 		}
 	}

@@ -28,7 +28,7 @@ public class GModeDrawRecognizer : GModeBase
             b_IsFinish = true;
             End();
             Debug.Log("Over Times");
-            RenveVanHelper.Track("cheat");
+            MagicTavernHelper.Track("cheat");
         }
         else if (result != GestureRecognizer.RecognitionResult.Empty)
         {

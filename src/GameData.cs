@@ -275,7 +275,7 @@ public class GameData
     /// isAdd true adds num (negative spends); false sets the total outright. No lower bound is
     /// checked, so callers must not spend below zero.
     /// </summary>
-    public static void SetCoin(int num, Vector3? startPos, bool isAdd = true) {
+    public static void SetCoin(int num, Vector3? startPos = null, bool isAdd = true) {
         int total = isAdd ? GetCoin() + num : num;
         PlayerPrefs.SetInt(KEY_COIN, total);
         PlayerPrefs.Save();

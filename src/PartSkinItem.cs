@@ -70,7 +70,7 @@ public class PartSkinItem : MonoBehaviour
 						UISkin.Instance.SetSkinSelect(this);
 						Root_Price.SetActive(false);
 						Root_Video.SetActive(false);
-						RenveVanHelper.Track("getItem", m_Config.Key , 2);
+						MagicTavernHelper.Track("getItem", m_Config.Key , 2);
 					}
 				});
 			}
@@ -89,7 +89,7 @@ public class PartSkinItem : MonoBehaviour
 				UISkin.Instance.SetSkinSelect(this);
 				Root_Price.SetActive(false);
 				Root_Video.SetActive(false);
-				RenveVanHelper.Track("getItem", m_Config.Key, 1);
+				MagicTavernHelper.Track("getItem", m_Config.Key, 1);
 			}
 		}
 	}

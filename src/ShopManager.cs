@@ -69,7 +69,7 @@ public class ShopManager : MonoBehaviour
         }
         saveIapType = iapType;
         // 1.点击购买按钮
-        RenveVanHelper.Track("iap", 1, iapSource, iapType);
+        MagicTavernHelper.Track("iap", 1, iapSource, iapType);
         IapManager.purchaseFinishDelegate = (sku, result) =>
         {
             if (result == IapManager.IapResult.Success
@@ -89,16 +89,16 @@ public class ShopManager : MonoBehaviour
                     {
                         int revenue = Convert.ToInt32(Convert.ToSingle(skuInfo.numericPrice) * 100); // 需要保留两位小数，所以特地乘以100，然后拿到的是美分，比如0.99变成99
                         var key2 = revenue + "." + currencyCode; // 变成99.USD
-                        RenveVanHelper.Track("iap", 2, iapSource, iapType);
+                        MagicTavernHelper.Track("iap", 2, iapSource, iapType);
                         // $pay字段给数数汇报
-                        RenveVanHelper.Track("$pay", iapSource, config.key, key2);
+                        MagicTavernHelper.Track("$pay", iapSource, config.key, key2);
 
                     }
                 }
                 else
                 {
                     // 无网络状态下购买失败
-                    RenveVanHelper.Track("iap", 3, iapSource, iapType, 3);
+                    MagicTavernHelper.Track("iap", 3, iapSource, iapType, 3);
                 }
                 // 3. 回调给具体业务
                 Debug.Log("购买回调" + result.ToString());
@@ -114,12 +114,12 @@ public class ShopManager : MonoBehaviour
                 Debug.Log("购买失败" + result.ToString());
                 if (result == IapManager.IapResult.UserCancelled)
                 {
-                    RenveVanHelper.Track("iap", 3, iapSource, iapType, 1);
+                    MagicTavernHelper.Track("iap", 3, iapSource, iapType, 1);
                 }
                 else
                 {
                     // 兜底
-                    RenveVanHelper.Track("iap", 3, iapSource, iapType, 2);
+                    MagicTavernHelper.Track("iap", 3, iapSource, iapType, 2);
                 }
             }
         };
@@ -165,7 +165,7 @@ public class ShopManager : MonoBehaviour
     public static void OnShopPurchaseFail(string result)
     {
         // 支付失败
-        RenveVanHelper.Track("iap", 3, savedIapSource, saveIapType, result);
+        MagicTavernHelper.Track("iap", 3, savedIapSource, saveIapType, result);
         Debug.Log("=== IAP Callback: Fail " + result);
 
     }

@@ -63,19 +63,19 @@ public class UIGDPR : UIWindowBase
         // OnApplicationFocus.
         if (!_bAllowAds&&!_bAllowAnalytics)
         {
-            RenveVanHelper.Track("gdpr", new object[] { 0 });
+            MagicTavernHelper.Track("gdpr", new object[] { 0 });
         }
         else if (!_bAllowAds&&_bAllowAnalytics)
         {
-            RenveVanHelper.Track("gdpr", new object[] { 1 });
+            MagicTavernHelper.Track("gdpr", new object[] { 1 });
         }
         else if (_bAllowAds && !_bAllowAnalytics)
         {
-            RenveVanHelper.Track("gdpr", new object[] { 2 });
+            MagicTavernHelper.Track("gdpr", new object[] { 2 });
         }
         else if(_bAllowAds && _bAllowAnalytics)
         {
-            RenveVanHelper.Track("gdpr", new object[] { 3 });
+            MagicTavernHelper.Track("gdpr", new object[] { 3 });
         }
     }
 
@@ -209,7 +209,7 @@ public class UIGDPR : UIWindowBase
         if (!focus)
         {
             // Sent on every focus loss while this window exists, even if no choice has been made.
-            RenveVanHelper.Track("gdpr", new object[] { 4 });
+            MagicTavernHelper.Track("gdpr", new object[] { 4 });
         }
     }
 }

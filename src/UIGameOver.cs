@@ -113,7 +113,7 @@ public class UIGameOver : UIWindowBase {
         }
 
         // The first callback freezes time behind a mask and the second restores it.
-        AdsManager.ShowChartBoost(win? AdsManager.EInterstitialType.win: AdsManager.EInterstitialType.lose,()=> 
+        AdsManager.ShowChartBoost(win? AdsManager.EInterstitialType.GameWin: AdsManager.EInterstitialType.GameFail,()=> 
         {
             SetTimeScale(true);
         }, () =>
@@ -130,7 +130,7 @@ public class UIGameOver : UIWindowBase {
         UIManager.CancleCrossAds();
 
         // 结束游戏
-        RenveVanHelper.LevelClose();
+        MagicTavernHelper.LevelClose();
     }
 
     private void SetTimeScale(bool open)
@@ -239,7 +239,7 @@ public class UIGameOver : UIWindowBase {
         });
 
         // The start type must be set before the preloader opens the level.
-        UIGamePlay.GameLevelStartType = RenveVanHelper.LevelStartType.FailAutoReplay;
+        UIGamePlay.GameLevelStartType = MagicTavernHelper.LevelStartType.FailAutoReplay;
 
         // 重玩本关
         UIManager.Instance.OpenWindow<UIPreloading>(EUIName.Preloading, win =>
@@ -266,7 +266,7 @@ public class UIGameOver : UIWindowBase {
 
     public void ButtonEvent_Replay()
     {
-        UIGamePlay.GameLevelStartType = RenveVanHelper.LevelStartType.WinReplay;
+        UIGamePlay.GameLevelStartType = MagicTavernHelper.LevelStartType.WinReplay;
 
         UIManager.Instance.OpenWindow<UIPreloading>(EUIName.Preloading, win =>
         {
@@ -278,7 +278,7 @@ public class UIGameOver : UIWindowBase {
 
     public void ButtonEvent_Continue()
     {
-        UIGamePlay.GameLevelStartType = RenveVanHelper.LevelStartType.WinContinue;
+        UIGamePlay.GameLevelStartType = MagicTavernHelper.LevelStartType.WinContinue;
 
         // 跳转到下一关
         UIManager.Instance.OpenWindow<UIPreloading>(EUIName.Preloading, win =>
@@ -299,7 +299,7 @@ public class UIGameOver : UIWindowBase {
                 // The level index is advanced first, so null loads the level after the skipped
                 // one.
                 UIGamePlay.UpdateLevelIndex();
-                UIGamePlay.GameLevelStartType = RenveVanHelper.LevelStartType.FailSkip;
+                UIGamePlay.GameLevelStartType = MagicTavernHelper.LevelStartType.FailSkip;
                 UIManager.Instance.OpenWindow<UIPreloading>(EUIName.Preloading, win =>
                 {
                     win.OpenLevel(null);
@@ -321,7 +321,7 @@ public class UIGameOver : UIWindowBase {
         {
             if (success)
             {
-                UIGamePlay.GameLevelStartType = RenveVanHelper.LevelStartType.GameOverHintReplay;
+                UIGamePlay.GameLevelStartType = MagicTavernHelper.LevelStartType.GameOverHintReplay;
                 // 重玩本关
                 UIManager.Instance.OpenWindow<UIPreloading>(EUIName.Preloading, win =>
                 {
@@ -339,7 +339,7 @@ public class UIGameOver : UIWindowBase {
 
     public void ButtonEvent_GiveUpSkip()
     {
-        UIGamePlay.GameLevelStartType = RenveVanHelper.LevelStartType.FailClickReplay;
+        UIGamePlay.GameLevelStartType = MagicTavernHelper.LevelStartType.FailClickReplay;
 
         // 重玩本关
         UIManager.Instance.OpenWindow<UIPreloading>(EUIName.Preloading, win =>

@@ -109,7 +109,7 @@ public class UIMainMenu : UIWindowBase
 
 
             //隐私协议按钮,移动平台隐藏
-            if (GameSetting.AppPlatform != ResolutionManager.ResolutionAssetPlatform.MOBILE)
+            if (GameSetting.AppPlatform != PlatformVersion.MOBILE)
             {
                 Btn_PrivacyCN.gameObject.SetActive(true);
                 Btn_ContactCN.gameObject.SetActive(true);

@@ -105,7 +105,7 @@ public class UIManager : MonoBehaviour {
                 CloseAllWindow();
                 if( OnGameSceneLoaded == null )
                 {
-                    if( UIGamePlay.GameLevelStartType == UIGamePlay.StartType.Normal )
+                    if( UIGamePlay.GameLevelStartType == MagicTavernHelper.LevelStartType.None )
                     {
                         OpenWindow<UIMainMenu>( EUIName.MainMenu );
                     }

@@ -32,7 +32,7 @@ public class UISkinUnlock : UIWindowBase
 	/// For a shop skin, the preview plays with this skin forced on. For a level skin, the preview
 	/// is hidden and only typed text shows.
 	/// </summary>
-	public void Open(SkinConfig config, bool isLevelSkin)
+	public void Open(SkinConfig config, bool isLevelSkin = false)
 	{
 		UIManager.CancleCrossAds();
 		m_Config = config;
@@ -51,7 +51,7 @@ public class UISkinUnlock : UIWindowBase
 		}
 		// The second argument is 0 on open, 1 on the video tap and 2 on a granted reward. The last
 		// argument is 1 for a level skin, otherwise 2.
-		RenveVanHelper.Track("itemPopup", 0, m_Config.Key, b_IsLevelSkin ? 1 : 2);
+		MagicTavernHelper.Track("itemPopup", 0, m_Config.Key, b_IsLevelSkin ? 1 : 2);
 	}
 
 	void ShowGetSkin()
@@ -85,14 +85,14 @@ public class UISkinUnlock : UIWindowBase
 	{
 		Common.PlaySoundEffect("Common:button");
 		TUtility.Vibrate(1);
-		RenveVanHelper.Track("itemPopup", 1, m_Config.Key, b_IsLevelSkin ? 1 : 2);
+		MagicTavernHelper.Track("itemPopup", 1, m_Config.Key, b_IsLevelSkin ? 1 : 2);
 		AdsManager.ShowRewardAds(!b_IsLevelSkin ? AdsManager.ERewardVideoType.SpecialSkinFromSkinPanel : AdsManager.ERewardVideoType.SpecialSkinFromLevelFinish, null, (bool success) =>
 		{
 			if (success)
 			{
 				ShowGetSkin();
-				RenveVanHelper.Track("itemPopup", 2, m_Config.Key, b_IsLevelSkin ? 1 : 2);
-				RenveVanHelper.Track("getItem", m_Config.Key, b_IsLevelSkin ? 3 : 4);
+				MagicTavernHelper.Track("itemPopup", 2, m_Config.Key, b_IsLevelSkin ? 1 : 2);
+				MagicTavernHelper.Track("getItem", m_Config.Key, b_IsLevelSkin ? 3 : 4);
 			}
 		});
 	}

@@ -1,0 +1,36 @@
+// Stands in for the studio SDK's TORVILOR settings reader: IScriptableObjectReader<,>, SettingReader and SettingAsset (Resources/SettingAsset).
+using UnityEngine;
+
+namespace TORVILOR
+{
+    /// <summary>Loads the asset of TAsset once from Resources, under the path that TReader names.</summary>
+    public class IScriptableObjectReader<TReader, TAsset>
+        where TReader : IScriptableObjectReader<TReader, TAsset>, new()
+        where TAsset : UnityEngine.ScriptableObject
+    {
+        static TAsset s_Asset;
+
+        protected virtual string AssetPath { get { return typeof(TAsset).Name; } }
+
+        public static TAsset ScriptableObject
+        {
+            get
+            {
+                if (s_Asset == null)
+                {
+                    s_Asset = Resources.Load<TAsset>(new TReader().AssetPath);
+                }
+                return s_Asset;
+            }
+        }
+    }
+
+    public class SettingReader : IScriptableObjectReader<SettingReader, SettingAsset>
+    {
+    }
+
+    public class SettingAsset : ScriptableObject
+    {
+        public SystemLanguage Language = SystemLanguage.English;
+    }
+}
