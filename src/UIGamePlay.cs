@@ -243,7 +243,7 @@ public class UIGamePlay : UIWindowBase
         if (GameManager.CurrentLevel.Index >= LevelSetting.Instance.Levels.Count - 1)
         {
             //将索引重置到最后一关最后一关通关再通关时,重置为第一关
-            if (GameData.GetLevelIndex() < GameManager.CurrentLevel.Index)
+            if (GameData.GetLevelIndex() <= GameManager.CurrentLevel.Index)
             {
                 //Facebook发送通关埋点               
                 FacebookEventHelper.TrackAllLevelsComplete(); //过完全部关卡

@@ -252,7 +252,7 @@ public class UIManager : MonoBehaviour {
         if( !GameSetting.Test_UIManagerNotLoad )
         {
             // *** 開啟選項時鎖定背景 ***
-            Common.PlayBackground( "Common:bg" );
+            Common.PlayBackground( "Common:BG" );
             // *** 若為EU 玩家 ***
             if( GameData.GetGDPR_EUUser() && !GameData.GetGDPR_Verify() || ( !GameData.GetGDPR_ADS() || !GameData.GetGDPR_Analytics() ) )
             {
