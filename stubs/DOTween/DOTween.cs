@@ -1,83 +1,91 @@
-// Stand-in for DOTween's DOTween class and its hidden runner (library not available here): creates, steps and kills tweens.
+// Stand-in for DOTween (DG.Tweening; library not available here): DOScale tweens stepped on the frame loop by a hidden runner.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace DG.Tweening
 {
+    public delegate void TweenCallback();
+
+    public enum Ease { Unset, Linear, OutQuad }
+
+    public abstract class Tween
+    {
+        internal UnityEngine.Object target;
+        internal TweenCallback onComplete;
+        internal Ease easeType = Ease.OutQuad; // DOTween's default ease
+        internal float duration, elapsed;
+        internal Action<float> apply;
+
+        /// <summary>Advances by dt; returns false once finished (end value set, OnComplete called).</summary>
+        internal bool Step(float dt)
+        {
+            elapsed += dt;
+            float t = duration <= 0 ? 1f : Mathf.Clamp01(elapsed / duration);
+            apply(easeType == Ease.Linear ? t : t * (2f - t));
+            if (t < 1f) return true;
+            onComplete?.Invoke();
+            return false;
+        }
+    }
+
+    public class Tweener : Tween { }
+
     public static class DOTween
     {
-        public static Ease defaultEaseType = Ease.OutQuad;
+        static readonly List<Tween> tweens = new List<Tween>();
+        static DOTweenComponent runner;
 
-        internal static readonly List<Tween> tweens = new List<Tween>();
-        private static DOTweenComponent runner;
-
-        /// <summary>Adds a tween to the runner, which is made (again) when missing.</summary>
-        internal static T Add<T>(T tween) where T : Tween
+        internal static Tweener Add(Tweener tween)
         {
             if (runner == null)
             {
-                tweens.Clear(); // tweens of a runner that was destroyed went with it
+                tweens.Clear(); // the tweens of a destroyed runner went with it
                 var go = new GameObject("[DOTween]");
-                Object.DontDestroyOnLoad(go);
+                UnityEngine.Object.DontDestroyOnLoad(go);
                 runner = go.AddComponent<DOTweenComponent>();
             }
             tweens.Add(tween);
             return tween;
         }
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-        {
-            return Add(new ValueTweener<float>(getter, setter, endValue, duration, Mathf.LerpUnclamped));
-        }
-
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-        {
-            return Add(new ValueTweener<Vector3>(getter, setter, endValue, duration, Vector3.LerpUnclamped));
-        }
-
-        /// <summary>Kills the tweens on a target; returns how many.</summary>
-        public static int Kill(object targetOrId, bool complete = false)
-        {
-            int n = 0;
-            foreach (var t in tweens.ToArray())
-            {
-                if (!t.active || !Equals(t.target, targetOrId)) continue;
-                if (complete) t.DoComplete();
-                t.DoKill();
-                n++;
-            }
-            return n;
-        }
-
-        public static int KillAll(bool complete = false)
-        {
-            int n = 0;
-            foreach (var t in tweens.ToArray())
-            {
-                if (!t.active) continue;
-                if (complete) t.DoComplete();
-                t.DoKill();
-                n++;
-            }
-            tweens.Clear();
-            return n;
-        }
-
-        /// <summary>One frame: every live tween advances by the scaled delta time, or the unscaled one after SetUpdate(true).</summary>
+        /// <summary>One frame in scaled time; a tween whose target was destroyed is dropped quietly.</summary>
         internal static void Update()
         {
             foreach (var t in tweens.ToArray())
             {
-                if (t.active && t.TargetDestroyed) t.active = false;
-                else t.Step(t.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime);
+                if (t.target == null || !t.Step(Time.deltaTime)) tweens.Remove(t);
             }
-            tweens.RemoveAll(t => !t.active);
         }
     }
 
-    /// <summary>DOTween's hidden runner object.</summary>
     internal class DOTweenComponent : MonoBehaviour
     {
-        private void Update() { DOTween.Update(); }
+        void Update() { DOTween.Update(); }
+    }
+
+    public static class ShortcutExtensions
+    {
+        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        {
+            Vector3 start = Vector3.zero;
+            bool started = false;
+            return DOTween.Add(new Tweener
+            {
+                target = target, duration = duration,
+                // As in DOTween, the start value is read when the tween first runs.
+                apply = p =>
+                {
+                    if (!started) { start = target.localScale; started = true; }
+                    target.localScale = Vector3.LerpUnclamped(start, endValue, p);
+                }
+            });
+        }
+    }
+
+    public static class TweenSettingsExtensions
+    {
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.easeType = ease; return t; }
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
     }
 }
