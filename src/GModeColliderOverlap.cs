@@ -60,7 +60,8 @@ public class GModeColliderOverlap : GModeBase
         }
         else
         {
-            colliders2D = Physics2D.OverlapBoxAll(transform.position, rangeExtents * 0.5f, 0, layerMask);
+            // OverlapBoxAll takes the full size, so rangeExtents goes in as it is.
+            colliders2D = Physics2D.OverlapBoxAll(transform.position, rangeExtents, 0, layerMask);
             if (isLessThan ? colliders2D == null || colliders2D.Length <= minNum : colliders2D.Length >= minNum)
             {
                 End();

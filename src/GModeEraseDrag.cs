@@ -82,6 +82,9 @@ public class GModeEraseDrag : GModeEraseBase
                 {
                     // The first hit frame only records a start position; curves are drawn from the
                     // next frame on.
+                    // The first curve of a stroke has no previous segment: its control point is
+                    // the stroke's start, so it runs straight.
+                    if (!twoPoints) penultPos = Input.mousePosition;
                     twoPoints = true;
                     lastPos = Input.mousePosition;
                 }

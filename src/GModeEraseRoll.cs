@@ -2,9 +2,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Rotates the object so that it follows the pointer's angle around the object's screen position.
+/// Rotates the object so that it follows the pointer's angle around the object's screen position;
+/// the pointer's drag brings the hidden layer out.
 /// </summary>
-public class GModeEraseRoll : GModeEraseBase
+public class GModeEraseRoll : GModeEraseBase, IPointerDownHandler, IDragHandler, IPointerUpHandler
 {
     public float m_RotateSpeed = 3f;
     public float m_DragSpeed = 3f;
@@ -15,6 +16,7 @@ public class GModeEraseRoll : GModeEraseBase
     {
         base.Awake();
         DefaultShow = false;
+        OnEraserEndEvent += () => End();
     }
 
     //鼠标按下
@@ -41,6 +43,8 @@ public class GModeEraseRoll : GModeEraseBase
         float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg; //返回弧度为单位的夹角，并将弧度转换为角度
 
         transform.rotation = Quaternion.AngleAxis(angle - startAngle, Vector3.forward); //减去鼠标按下的位置 与物体自己方向的夹角得到的 物体要旋转的角度，再设置为面向目标的坐标
+
+        CheckScreenPoint(eventData.position);
     }
 
     //鼠标松开

@@ -87,7 +87,8 @@ public class GModeSlingShot : GModeBase, IBeginDragHandler, IDragHandler, IEndDr
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        m_DefaultPos = m_InputPos = Camera.main.ScreenToWorldPoint(eventData.position);
+        // On the z = 0 plane, as OnDrag puts the input, so the camera's depth is no part of the pull.
+        m_DefaultPos = m_InputPos = (Vector2)Camera.main.ScreenToWorldPoint(eventData.position);
     }
 
     public void OnDrag(PointerEventData eventData)

@@ -17,6 +17,8 @@ namespace NodeCanvas.Framework
     public abstract class ActionTask
     {
         private float timeStarted;
+        // Set by EndAction; an action ended between ticks (by a callback) reports that end on the next call, as NodeCanvas's latch does.
+        private bool latch;
 
         public Status status { get; private set; } = Status.Resting;
         public ITaskSystem ownerSystem { get; private set; }
@@ -47,12 +49,18 @@ namespace NodeCanvas.Framework
         protected virtual void OnUpdate() { }
         protected virtual void OnStop() { }
 
-        /// <summary>The first call runs OnExecute (and OnUpdate if still running); later calls run OnUpdate.</summary>
+        /// <summary>The first call runs OnExecute (and OnUpdate if still running); later calls run OnUpdate, or report an end made between calls.</summary>
         public Status Execute(Component agent, IBlackboard blackboard, ITaskSystem owner)
         {
             if (status == Status.Running)
             {
                 OnUpdate();
+                latch = false;
+                return status;
+            }
+            if (latch)
+            {
+                latch = false;
                 return status;
             }
             ownerSystem = owner;
@@ -63,6 +71,7 @@ namespace NodeCanvas.Framework
             status = Status.Running;
             OnExecute();
             if (status == Status.Running) OnUpdate();
+            latch = false;
             return status;
         }
 
@@ -81,6 +90,7 @@ namespace NodeCanvas.Framework
         public void EndAction(bool success)
         {
             if (status != Status.Running) return;
+            latch = true;
             status = success ? Status.Success : Status.Failure;
             OnStop();
         }
@@ -88,6 +98,7 @@ namespace NodeCanvas.Framework
         /// <summary>Stops a running action from outside, as when its graph stops.</summary>
         internal void Interrupt()
         {
+            latch = false;
             if (status != Status.Running) return;
             status = Status.Resting;
             OnStop();

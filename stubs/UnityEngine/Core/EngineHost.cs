@@ -99,7 +99,9 @@ public static class EngineHost
     // Stand-in only: the app goes to the background or comes back: OnApplicationPause / OnApplicationFocus to live scripts.
     public static void SetApplicationPause(bool paused) => Broadcast("OnApplicationPause", paused);
     public static void SetApplicationFocus(bool focused) => Broadcast("OnApplicationFocus", focused);
-    static void Broadcast(string message, bool value)
+    // Stand-in only: the editor's scene view repaints: OnDrawGizmos to live scripts (a player never sends it).
+    public static void DrawGizmos() => Broadcast("OnDrawGizmos", null);
+    static void Broadcast(string message, object value)
     {
         foreach (var b in Object.FindObjectsOfType<MonoBehaviour>())
             if (b.isActiveAndEnabled && EngineCore.FindMethod(b.GetType(), message) != null) EngineCore.CallMethod(b, message, value, out _);

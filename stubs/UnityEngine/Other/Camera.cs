@@ -1,6 +1,7 @@
-// Stand-in for Unity's UnityEngine.Camera: projection between screen, viewport and world from the camera's transform and Screen (engine not available here; nothing is rendered).
+// Stand-in for Unity's UnityEngine.Camera: projection between screen, viewport and world from the camera's transform and Screen (engine not available here; nothing is drawn, Render hands image effects a background-coloured image).
 using System;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine;
 
@@ -49,5 +50,20 @@ public class Camera : Behaviour
         var origin = ScreenToWorldPoint(new Vector3(p.x, p.y, m_NearClipPlane));
         return new Ray(origin, m_Orthographic ? transform.forward : origin - transform.position);
     }
-    public void Render() { }
+    // Nothing is drawn: the camera's image is its background colour. Scripts on the camera with OnRenderImage(source,
+    // destination) get that image and write the target themselves; without one it goes to the target as it is.
+    public void Render()
+    {
+        var source = new RenderTexture(pixelWidth, pixelHeight, 24);
+        Array.Fill(source.Pixels, m_BackgroundColor);
+        bool effect = false;
+        foreach (var b in GetComponents<MonoBehaviour>())
+        {
+            var m = b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
+            if (m == null || !b.isActiveAndEnabled) continue;
+            effect = true;
+            EngineCore.Guard(() => m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, new object[] { source, m_TargetTexture }, null));
+        }
+        if (!effect) Graphics.Blit(source, m_TargetTexture);
+    }
 }

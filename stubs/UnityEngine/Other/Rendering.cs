@@ -160,12 +160,22 @@ public sealed class Texture2D : Texture
     public Color GetPixel(int x, int y) => m_Width > 0 && m_Height > 0 ? Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)] : Color.clear;
     public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) Pixels[y * m_Width + x] = color; }
     public void Apply() { }
+    // Copies the source rectangle of RenderTexture.active (the screen, not kept here, when null) to (destX, destY).
+    public void ReadPixels(Rect source, int destX, int destY)
+    {
+        var rt = RenderTexture.active;
+        if (rt == null) return;
+        for (int y = Math.Max(0, (int)source.y); y < Math.Min(rt.height, (int)source.yMax); y++)
+            for (int x = Math.Max(0, (int)source.x); x < Math.Min(rt.width, (int)source.xMax); x++)
+                SetPixel(destX + x - (int)source.x, destY + y - (int)source.y, rt.Pixels[y * rt.width + x]);
+    }
 }
 
 public class RenderTexture : Texture
 {
     RenderTexture() { }
     public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; }
+    public static RenderTexture active { get; set; }
 }
 
 public sealed class Sprite : Object

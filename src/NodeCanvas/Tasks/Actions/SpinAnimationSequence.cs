@@ -62,7 +62,7 @@ namespace NodeCanvas.Tasks.Actions
                 if (animationAsset[index].Asset != null)
                 {
                     isPlaying = true;
-                    this.clipStartTime = ownerSystem.elapsedTime;
+                    this.clipStartTime = elapsedTime;
                     // A negative scale mirrors the skeleton. Both axes are set for every clip, so
                     // a flip never carries over from the previous clip.
                     TargetSpine.skeleton.ScaleX = animationAsset[index].flipX ? -1 : 1;

@@ -120,7 +120,7 @@ namespace NodeCanvas.Tasks.Actions
                 nowActionIndex++;
                 if (nowActionIndex < actionTriggers.Count)
                 {
-                    nowActionTime += actionTriggers[nowActionIndex].delay;
+                    nowActionTime += actionTriggers[nowActionIndex - 1].delay;
                 }
             }
 
