@@ -19,7 +19,13 @@ public static class Scenes
 
     public static void Register()
     {
-        EngineHost.RegisterScene("ApplicationScene", () => new GameObject("ApplicationScene").AddComponent<ApplicationScene>());
+        // The launch scene's object holds the application script and the Facebook helper that starts the SDK.
+        EngineHost.RegisterScene("ApplicationScene", () =>
+        {
+            var app = new GameObject("ApplicationScene");
+            app.AddComponent<ApplicationScene>();
+            app.AddComponent<FacebookEventHelper>();
+        });
 
         var file = JsonUtility.FromJson<LevelFile>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Level Setting.json")));
         foreach (var group in file.m_Groups)

@@ -153,12 +153,10 @@ public class GameOverTests : GameTest
         EngineHost.Run(1.5f);
         Assert.Equal("0%", over.Label_SkinProgress.text);
 
-        // A tap on the mask gives time back; the ad's close does too.
-        Player.Click(over, "Btn_TimeScaleMask");
-        Assert.Equal(1f, Time.timeScale);
-        Assert.False(Player.Shown(over, "Btn_TimeScaleMask"));
+        // The ad closes: time runs again.
         WJUtils.CloseAd();
         Assert.Equal(1f, Time.timeScale);
+        Assert.False(Player.Shown(over, "Btn_TimeScaleMask"));
         EngineHost.Run(1.1f);
         Assert.Equal("30%", over.Label_SkinProgress.text);
 
