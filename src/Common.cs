@@ -7,13 +7,11 @@ public static class Common
 {
     public enum AdsPosition
     {
-        Top,
         Bottom,
     }
 
     /// <summary>
-    /// 播放音效. A key with no row in SoundTemplate plays nothing; the row's mutex ids go to
-    /// WJSound2D with it.
+    /// 播放音效; a key with no SoundTemplate row plays nothing.
     /// </summary>
     public static void PlaySoundEffect(string key)
     {
@@ -40,7 +38,7 @@ public static class Common
     }
 
     /// <summary>
-    /// 播放背景音乐, the same music already playing goes on without restarting.
+    /// 播放背景音乐
     /// </summary>
     public static void PlayBackground(string key)
     {
@@ -54,7 +52,7 @@ public static class Common
     }
 
     /// <summary>
-    /// 是否已购买去广告: the flag the no-ads purchase stores in GameData, or the SDK's own flag.
+    /// 是否已购买去广告: GameData's no-ads flag or the SDK's.
     /// </summary>
     public static bool IsAdsRemoved()
     {
@@ -74,7 +72,7 @@ public static class Common
     }
 
     /// <summary>
-    /// 显示插屏, the SDK answers through onInterstitialStart / onInterstitialStop.
+    /// 显示插屏
     /// </summary>
     public static void ShowInterstitial()
     {
@@ -86,7 +84,7 @@ public static class Common
     }
 
     /// <summary>
-    /// 国内广告包: every platform other than the international one.
+    /// 国内广告包
     /// </summary>
     public static bool IsDomesticAdPackage()
     {

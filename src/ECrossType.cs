@@ -5,7 +5,6 @@ public partial class AdsManager
     /// </summary>
     public enum ECrossType
     {
-        MainMenu = 1,   //主界面
         SkinUnlock = 2, //皮肤解锁界面
         NetWarning = 3, //网络提示界面
     }

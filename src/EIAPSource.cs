@@ -3,7 +3,5 @@
 /// </summary>
 public enum EIAPSource
 {
-    None = 0,
     MainMenu = 1,       //主界面去广告
-    PlayerInfo = 2,     //资产信息条金币
 }

@@ -16,7 +16,6 @@ public class LevelSetting : ScriptableObject
         {
             if (_Instance == null)
             {
-                // Loaded from Resources on first use; this stays null if no asset has that name.
                 _Instance = Resources.Load<LevelSetting>("Level Setting");
                 if (_Instance != null)
                 {

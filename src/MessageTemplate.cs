@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Text;
 
@@ -21,24 +20,6 @@ public class MessageTemplate
 	protected static Dictionary<string ,MessageTemplate> msData = new Dictionary<string,MessageTemplate>();
 	protected static bool msIsInit = false;
 
-	/// <summary>
-	/// 为配置扩展，根据key列获模糊取List
-	/// </summary>
-	public static List<MessageTemplate> Lis(params object[] keys){
-		Dic();
-		string key = "";
-		foreach(object o in keys){
-			key+=o.ToString()+":";
-		}
-		List<MessageTemplate> list=new List<MessageTemplate>();
-		foreach(KeyValuePair<string,MessageTemplate> kv in msData){
-			if((kv.Key.ToString()+":").StartsWith(key)){
-				list.Add(kv.Value);
-			}
-		}
-		return list;
-	}
-	
 	public static Dictionary<string ,MessageTemplate> Dic()
 	{
 		if(!msIsInit){

@@ -14,7 +14,6 @@ public class SkinSetting : ScriptableObject
         {
             if (_Instance == null)
             {
-                // Loaded from Resources on first use; this stays null if no asset has that name.
                 _Instance = Resources.Load<SkinSetting>("Skin Setting");
             }
             return _Instance;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Text;
 
@@ -25,24 +24,6 @@ public class StoreTemplate
 	protected static Dictionary<string ,StoreTemplate> msData = new Dictionary<string,StoreTemplate>();
 	protected static bool msIsInit = false;
 
-	/// <summary>
-	/// 为配置扩展，根据key列获模糊取List
-	/// </summary>
-	public static List<StoreTemplate> Lis(params object[] keys){
-		Dic();
-		string key = "";
-		foreach(object o in keys){
-			key+=o.ToString()+":";
-		}
-		List<StoreTemplate> list=new List<StoreTemplate>();
-		foreach(KeyValuePair<string,StoreTemplate> kv in msData){
-			if((kv.Key.ToString()+":").StartsWith(key)){
-				list.Add(kv.Value);
-			}
-		}
-		return list;
-	}
-	
 	public static Dictionary<string ,StoreTemplate> Dic()
 	{
 		if(!msIsInit){

@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// UGUI事件监听: forwards the pointer events that the event system sends to this object to
-/// whoever set the actions, so a script can react to a graphic without a component of its own.
+/// UGUI事件监听: hands this object's pointer events to whoever set the actions.
 /// </summary>
 public class UGUIEvent : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler
 {

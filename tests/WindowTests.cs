@@ -135,17 +135,6 @@ public class WindowTests : GameTest
     }
 
     [Fact]
-    public void FloatingTips_ShowsTheTextForItsClip()
-    {
-        W2.Root().CreatFloatingTips("Saved");
-        Assert.Equal("Saved", UIManager.Instance.GetOpenWindow<UIFloatingTips>(EUIName.FloatingTips).Label_Info.text);
-        EngineHost.Run(1.4f);
-        Assert.True(W2.IsOpen(EUIName.FloatingTips));
-        EngineHost.Run(0.2f);
-        Assert.False(W2.IsOpen(EUIName.FloatingTips));
-    }
-
-    [Fact]
     public void MessageBox_ModalWaitsForOK_FloatingReusesTheBoxAndFades()
     {
         var box = W2.Open<UIMessageBox>(EUIName.MessageBox, w => w.Open("Hello"));

@@ -5,33 +5,20 @@ using UnityEngine;
 
 namespace com.adjust.sdk.purchase
 {
-    public enum ADJPEnvironment { Sandbox, Production }
-    public enum ADJPLogLevel { Verbose, Debug, Info, Warn, Error, Assert }
+    public enum ADJPEnvironment { Production }
+    public enum ADJPLogLevel { Error }
     public enum ADJPVerificationState { ADJPVerificationStatePassed, ADJPVerificationStateFailed, ADJPVerificationStateUnknown, ADJPVerificationStateNotVerified }
 
     public class ADJPConfig
     {
-        public readonly string appToken;
-        public readonly ADJPEnvironment environment;
-        public ADJPLogLevel? logLevel;
+        public ADJPConfig(string appToken, ADJPEnvironment environment) { }
 
-        public ADJPConfig(string appToken, ADJPEnvironment environment)
-        {
-            this.appToken = appToken;
-            this.environment = environment;
-        }
-
-        public void SetLogLevel(ADJPLogLevel logLevel) { this.logLevel = logLevel; }
+        public void SetLogLevel(ADJPLogLevel logLevel) { }
     }
 
     public class AdjustPurchase : MonoBehaviour
     {
-        /// <summary>Stand-in only: the config the SDK was started with, or null.</summary>
-        public static ADJPConfig InitedConfig { get; private set; }
-
-        public static void Init(ADJPConfig config) { InitedConfig = config; }
-
-        internal static void Reset() { InitedConfig = null; }
+        public static void Init(ADJPConfig config) { }
     }
 
     public static class ADJPUtils
@@ -97,7 +84,5 @@ namespace com.adjust.sdk.purchase
         {
             get { return m_Element.ValueKind == JsonValueKind.String ? m_Element.GetString() : m_Element.GetRawText(); }
         }
-
-        public override string ToString() { return m_Element.GetRawText(); }
     }
 }

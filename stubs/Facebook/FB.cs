@@ -5,7 +5,6 @@ using UnityEngine;
 namespace Facebook.Unity
 {
     public delegate void InitDelegate();
-    public delegate void HideUnityDelegate(bool isUnityShown);
 
     /// <summary>Stand-in only: one logged app event or purchase as the SDK received it.</summary>
     public class LoggedAppEvent
@@ -14,7 +13,6 @@ namespace Facebook.Unity
         public float? ValueToSum;
         public string Currency;
         public Dictionary<string, object> Parameters;
-        public override string ToString() { return Name; }
     }
 
     public static class FB
@@ -37,7 +35,7 @@ namespace Facebook.Unity
             LoggedEvents.Clear();
         }
 
-        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        public static void Init(InitDelegate onInitComplete = null)
         {
             IsInitialized = true;
             onInitComplete?.Invoke();
@@ -49,13 +47,13 @@ namespace Facebook.Unity
             ActivateAppCount++;
         }
 
-        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
+        public static void LogAppEvent(string logEvent, float? valueToSum, Dictionary<string, object> parameters)
         {
             if (!CheckInit()) return;
             LoggedEvents.Add(new LoggedAppEvent { Name = logEvent, ValueToSum = valueToSum, Parameters = parameters });
         }
 
-        public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null)
+        public static void LogPurchase(float logPurchase, string currency, Dictionary<string, object> parameters)
         {
             if (!CheckInit()) return;
             LoggedEvents.Add(new LoggedAppEvent { Name = "fb_mobile_purchase", ValueToSum = logPurchase, Currency = currency, Parameters = parameters });

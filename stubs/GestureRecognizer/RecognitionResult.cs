@@ -1,4 +1,4 @@
-// Stands in for the GestureRecognizer asset's recognition result: the matched gesture pattern and its score, or Empty.
+// Stands in for the GestureRecognizer asset's recognition result: the matched gesture pattern, or Empty.
 using UnityEngine;
 
 namespace GestureRecognizer
@@ -13,12 +13,10 @@ namespace GestureRecognizer
         public static readonly RecognitionResult Empty = new RecognitionResult(null, 0f);
 
         public GesturePattern gesture;
-        public float score;
 
         public RecognitionResult(GesturePattern gesture, float score)
         {
             this.gesture = gesture;
-            this.score = score;
         }
     }
 }

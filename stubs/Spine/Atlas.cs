@@ -7,8 +7,6 @@ namespace Spine
     public class AtlasRegion
     {
         public string name;
-        public int width, height;
-        public override string ToString() { return name; }
     }
 
     public class Atlas : IEnumerable<AtlasRegion>

@@ -3,35 +3,22 @@ namespace Spine.Unity.AttachmentTools
 {
     public static class AttachmentCloneExtensions
     {
-        /// <summary>A copy of the attachment showing another region; unless useOriginalRegionSize, sized to the region times scale.</summary>
-        public static Attachment GetRemappedClone(this Attachment o, AtlasRegion atlasRegion, bool cloneMeshAsLinked = true, bool useOriginalRegionSize = false, float scale = 0.01f)
+        /// <summary>A copy of the attachment showing another region.</summary>
+        public static Attachment GetRemappedClone(this Attachment o, AtlasRegion atlasRegion, bool cloneMeshAsLinked, bool useOriginalRegionSize, float scale)
         {
             var clone = o.Copy();
             var region = clone as RegionAttachment;
-            if (region != null)
-            {
-                region.RendererObject = atlasRegion;
-                if (!useOriginalRegionSize && atlasRegion != null)
-                {
-                    region.Width = atlasRegion.width * scale;
-                    region.Height = atlasRegion.height * scale;
-                }
-            }
+            if (region != null) region.RendererObject = atlasRegion;
             return clone;
         }
     }
 
     public static class AttachmentRegionExtensions
     {
-        /// <summary>A new region attachment showing the region, sized to it times scale.</summary>
-        public static RegionAttachment ToRegionAttachment(this AtlasRegion region, string attachmentName, float scale = 0.01f, float rotation = 0f)
+        /// <summary>A new region attachment showing the region.</summary>
+        public static RegionAttachment ToRegionAttachment(this AtlasRegion region, string attachmentName, float scale)
         {
-            return new RegionAttachment(attachmentName)
-            {
-                RendererObject = region,
-                Width = region.width * scale,
-                Height = region.height * scale,
-            };
+            return new RegionAttachment { RendererObject = region };
         }
     }
 }

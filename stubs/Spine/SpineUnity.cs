@@ -28,30 +28,17 @@ namespace Spine.Unity
         public AnimationInfo[] animations = new AnimationInfo[0];
 
         private SkeletonData skeletonData;
-        private AnimationStateData stateData;
 
-        /// <summary>Built from the fields on first use; Clear() builds it again.</summary>
-        public SkeletonData GetSkeletonData(bool quiet)
+        /// <summary>Built from the fields on first use.</summary>
+        public SkeletonData GetSkeletonData()
         {
             if (skeletonData != null) return skeletonData;
-            skeletonData = new SkeletonData { Name = name };
-            for (int i = 0; i < (slots ?? new SlotInfo[0]).Length; i++)
-                skeletonData.Slots.Add(new SlotData(i, slots[i].name) { AttachmentName = slots[i].attachment });
+            skeletonData = new SkeletonData();
+            foreach (var slot in slots ?? new SlotInfo[0])
+                skeletonData.Slots.Add(new SlotData(slot.name) { AttachmentName = slot.attachment });
             foreach (var a in animations ?? new AnimationInfo[0])
                 skeletonData.Animations.Add(new Animation(a.name, a.duration));
             return skeletonData;
-        }
-
-        public AnimationStateData GetAnimationStateData()
-        {
-            if (stateData == null) stateData = new AnimationStateData(GetSkeletonData(false));
-            return stateData;
-        }
-
-        public void Clear()
-        {
-            skeletonData = null;
-            stateData = null;
         }
     }
 
@@ -87,7 +74,7 @@ namespace Spine.Unity
             get
             {
                 if (animation == null && skeletonDataAsset != null)
-                    animation = skeletonDataAsset.GetSkeletonData(true).FindAnimation(animationName);
+                    animation = skeletonDataAsset.GetSkeletonData().FindAnimation(animationName);
                 return animation;
             }
         }
@@ -125,7 +112,7 @@ namespace Spine.Unity
             valid = false;
             skeleton = null;
             if (skeletonDataAsset == null) return;
-            skeleton = new Skeleton(skeletonDataAsset.GetSkeletonData(false));
+            skeleton = new Skeleton(skeletonDataAsset.GetSkeletonData());
             valid = true;
             AfterBuild();
             OnRebuild?.Invoke(this);
@@ -134,11 +121,10 @@ namespace Spine.Unity
         protected virtual void AfterBuild() { }
     }
 
-    /// <summary>A skeleton renderer with an AnimationState that advances by Time.deltaTime * timeScale each frame.</summary>
+    /// <summary>A skeleton renderer with an AnimationState.</summary>
     public class SkeletonAnimation : SkeletonRenderer
     {
-        public float timeScale = 1;
-        [NonSerialized] public AnimationState state;
+        private AnimationState state;
 
         public AnimationState AnimationState
         {
@@ -151,13 +137,7 @@ namespace Spine.Unity
 
         protected override void AfterBuild()
         {
-            state = new AnimationState(skeletonDataAsset.GetAnimationStateData());
-        }
-
-        private void Update()
-        {
-            if (!valid || state == null) return;
-            state.Update(Time.deltaTime * timeScale);
+            state = new AnimationState();
         }
     }
 }

@@ -25,7 +25,6 @@ public static class IapManager
     public static readonly Dictionary<string, SkuInfo> Skus = new Dictionary<string, SkuInfo>();
     /// <summary>Stand-in only: every SKU asked for, in order.</summary>
     public static readonly List<string> Purchases = new List<string>();
-    public static SDKType? InitedSDK { get; private set; }
 
     /// <summary>Stand-in only, through WJUtils.Reset: nothing set, nothing asked.</summary>
     internal static void Reset()
@@ -35,12 +34,10 @@ public static class IapManager
         RestorableSkus.Clear();
         Skus.Clear();
         Purchases.Clear();
-        InitedSDK = null;
     }
 
     public static void Init(SDKType type)
     {
-        InitedSDK = type;
     }
 
     public static void InAppPurchase(string sku)

@@ -7,11 +7,9 @@ public static class MagicTavern
     {
         public string Name;
         public Dictionary<string, object> Properties;
-        public override string ToString() { return Name; }
     }
 
     public static bool IsInited { get; private set; }
-    public static string AppId { get; private set; }
     /// <summary>Stand-in only: every event handed over, in order.</summary>
     public static readonly List<TrackedEvent> Events = new List<TrackedEvent>();
 
@@ -19,13 +17,11 @@ public static class MagicTavern
     internal static void Reset()
     {
         IsInited = false;
-        AppId = null;
         Events.Clear();
     }
 
     public static void Init(string appId, string appKey)
     {
-        AppId = appId;
         IsInited = true;
     }
 

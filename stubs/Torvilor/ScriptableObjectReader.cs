@@ -3,14 +3,11 @@ using UnityEngine;
 
 namespace TORVILOR
 {
-    /// <summary>Loads the asset of TAsset once from Resources, under the path that TReader names.</summary>
+    /// <summary>Loads the asset of TAsset once from Resources, under its type name.</summary>
     public class IScriptableObjectReader<TReader, TAsset>
-        where TReader : IScriptableObjectReader<TReader, TAsset>, new()
         where TAsset : UnityEngine.ScriptableObject
     {
         static TAsset s_Asset;
-
-        protected virtual string AssetPath { get { return typeof(TAsset).Name; } }
 
         public static TAsset ScriptableObject
         {
@@ -18,7 +15,7 @@ namespace TORVILOR
             {
                 if (s_Asset == null)
                 {
-                    s_Asset = Resources.Load<TAsset>(new TReader().AssetPath);
+                    s_Asset = Resources.Load<TAsset>(typeof(TAsset).Name);
                 }
                 return s_Asset;
             }

@@ -37,7 +37,6 @@ public static class WJUtils
     public static bool IsInterstitialShowing { get; private set; }
     public static string PlayingRewardVideo { get; private set; }
     public static string StartedAppId { get; private set; }
-    public static int NativeAndroidVersion { get; private set; }
     public static readonly List<string> LocalNotifications = new List<string>();
     public static readonly List<int> ImpactFeedbacks = new List<int>();
     public static readonly List<string> OpenedURLs = new List<string>();
@@ -65,7 +64,6 @@ public static class WJUtils
         ChannelName = DeviceType = "";
         IsBannerShowing = IsInterstitialShowing = false;
         PlayingRewardVideo = StartedAppId = null;
-        NativeAndroidVersion = 0;
         LocalNotifications.Clear(); ImpactFeedbacks.Clear(); OpenedURLs.Clear(); MessageBoxes.Clear(); CalledActions.Clear();
         s_Unlocked.Clear();
         RemoteConfig.Reset();
@@ -84,7 +82,6 @@ public static class WJUtils
 
     public static void SetTorvilorNativeAndroidVersion(int version)
     {
-        NativeAndroidVersion = version;
     }
 
     // ---- banner ----

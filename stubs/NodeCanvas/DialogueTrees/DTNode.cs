@@ -7,7 +7,6 @@ namespace NodeCanvas.DialogueTrees
 {
     public abstract class DTNode : Node
     {
-        public override int maxInConnections { get { return -1; } }
         public override int maxOutConnections { get { return 1; } }
         public virtual bool requireActorSelection { get { return true; } }
 
@@ -22,7 +21,6 @@ namespace NodeCanvas.DialogueTrees
 
         protected override Status OnExecute(Component agent, IBlackboard blackboard)
         {
-            if (action == null) return Error("Action is null on Dialogue Action Node");
             status = Status.Running;
             UpdateAction();
             return status;
@@ -32,7 +30,7 @@ namespace NodeCanvas.DialogueTrees
         internal void UpdateAction()
         {
             if (status != Status.Running) return;
-            var result = action.Execute(graph.agent, graph.blackboard, graph);
+            var result = action.Execute(graph.agent, graph);
             if (result == Status.Running) return;
             if (result == Status.Failure)
             {

@@ -1,5 +1,4 @@
 // Stand-in for NodeCanvas.DialogueTrees's DialogueTree (library not available here): runs from the start node, one node at a time.
-using System;
 using NodeCanvas.Framework;
 
 namespace NodeCanvas.DialogueTrees
@@ -8,8 +7,6 @@ namespace NodeCanvas.DialogueTrees
     {
         /// <summary>The node the dialogue is at; null when it is not running.</summary>
         public DTNode currentNode { get; private set; }
-
-        public override Type baseNodeType { get { return typeof(DTNode); } }
 
         /// <summary>Goes on along the current node's out connection at index; with no such connection the dialogue ends as a success.</summary>
         public void Continue(int index = 0)
@@ -20,16 +17,15 @@ namespace NodeCanvas.DialogueTrees
                 Stop(true);
                 return;
             }
-            currentNode.outConnections[index].status = Status.Success;
             EnterNode((DTNode)currentNode.outConnections[index].targetNode);
         }
 
-        /// <summary>Makes node the current one and executes it; a node that answers Error ends the dialogue as a failure.</summary>
+        /// <summary>Makes node the current one and executes it.</summary>
         public void EnterNode(DTNode node)
         {
             currentNode = node;
-            node.Reset(false);
-            if (node.Execute(agent, blackboard) == Status.Error) Stop(false);
+            node.Reset();
+            node.Execute(agent);
         }
 
         protected override void OnGraphStarted()

@@ -1,7 +1,6 @@
 // Stand-in for NodeCanvas.Framework's ActionTask and ActionTask<T> (library not available here): OnExecute, then OnUpdate on each tick until EndAction.
 using System;
 using System.Reflection;
-using ParadoxNotion.Design;
 using UnityEngine;
 
 namespace NodeCanvas.Framework
@@ -9,8 +8,6 @@ namespace NodeCanvas.Framework
     /// <summary>What owns a task: its graph.</summary>
     public interface ITaskSystem
     {
-        Component agent { get; }
-        IBlackboard blackboard { get; }
         float elapsedTime { get; }
     }
 
@@ -23,7 +20,6 @@ namespace NodeCanvas.Framework
         public Status status { get; private set; } = Status.Resting;
         public ITaskSystem ownerSystem { get; private set; }
         public Component agent { get; private set; }
-        public IBlackboard blackboard { get; private set; }
 
         /// <summary>The component type the agent is resolved to; null takes the agent as given.</summary>
         public virtual Type agentType { get { return null; } }
@@ -33,24 +29,13 @@ namespace NodeCanvas.Framework
         /// <summary>Seconds since OnExecute, on the owner's clock.</summary>
         public float elapsedTime { get { return isRunning && ownerSystem != null ? ownerSystem.elapsedTime - timeStarted : 0; } }
 
-        public string name
-        {
-            get
-            {
-                var att = GetType().GetCustomAttribute<NameAttribute>();
-                return att != null ? att.name : GetType().Name;
-            }
-        }
-
-        protected virtual string info { get { return name; } }
-        public string summaryInfo { get { return info; } }
+        protected virtual string info { get { return GetType().Name; } }
 
         protected virtual void OnExecute() { }
         protected virtual void OnUpdate() { }
-        protected virtual void OnStop() { }
 
         /// <summary>The first call runs OnExecute (and OnUpdate if still running); later calls run OnUpdate, or report an end made between calls.</summary>
-        public Status Execute(Component agent, IBlackboard blackboard, ITaskSystem owner)
+        public Status Execute(Component agent, ITaskSystem owner)
         {
             if (status == Status.Running)
             {
@@ -64,7 +49,6 @@ namespace NodeCanvas.Framework
                 return status;
             }
             ownerSystem = owner;
-            this.blackboard = blackboard;
             InitializeParameters();
             this.agent = agentType == null || agent == null ? agent : agent.GetComponent(agentType);
             timeStarted = owner.elapsedTime;
@@ -92,19 +76,14 @@ namespace NodeCanvas.Framework
             if (status != Status.Running) return;
             latch = true;
             status = success ? Status.Success : Status.Failure;
-            OnStop();
         }
 
         /// <summary>Stops a running action from outside, as when its graph stops.</summary>
         internal void Interrupt()
         {
             latch = false;
-            if (status != Status.Running) return;
-            status = Status.Resting;
-            OnStop();
+            if (status == Status.Running) status = Status.Resting;
         }
-
-        public override string ToString() { return info; }
     }
 
     public abstract class ActionTask<T> : ActionTask where T : class

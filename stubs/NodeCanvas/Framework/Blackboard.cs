@@ -1,28 +1,11 @@
-// Stand-in for NodeCanvas.Framework's IBlackboard, Blackboard and BBParameter<T> (library not available here): named variables and task parameters.
+// Stand-in for NodeCanvas.Framework's IBlackboard and BBParameter<T> (library not available here): task parameters.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace NodeCanvas.Framework
 {
-    public interface IBlackboard
-    {
-        T GetVariableValue<T>(string varName);
-        void SetVariableValue(string varName, object value);
-    }
-
-    /// <summary>A component holding named variables; a missing one reads as the type's default.</summary>
-    public class Blackboard : MonoBehaviour, IBlackboard
-    {
-        private readonly Dictionary<string, object> variables = new Dictionary<string, object>();
-
-        public T GetVariableValue<T>(string varName)
-        {
-            return variables.TryGetValue(varName, out var v) && v is T t ? t : default(T);
-        }
-
-        public void SetVariableValue(string varName, object value) { variables[varName] = value; }
-    }
+    /// <summary>Named variables; no node here reads them.</summary>
+    public interface IBlackboard { }
 
     /// <summary>A task parameter; here it always holds its own value.</summary>
     [Serializable]
@@ -33,10 +16,8 @@ namespace NodeCanvas.Framework
         public BBParameter() { }
         public BBParameter(T value) { _value = value; }
 
-        public T value { get { return _value; } set { _value = value; } }
+        public T value { get { return _value; } }
 
         public static implicit operator BBParameter<T>(T value) { return new BBParameter<T>(value); }
-
-        public override string ToString() { return _value == null ? "NULL" : _value.ToString(); }
     }
 }

@@ -9,47 +9,30 @@ namespace NodeCanvas.Framework
     public abstract class Graph : ScriptableObject, ITaskSystem
     {
         private readonly List<Node> nodes = new List<Node>();
-        private Node _primeNode;
         private Action<bool> onFinish;
         private float timeStarted;
         private MonoManager updater;
 
-        public List<Node> allNodes { get { return nodes; } }
         public Component agent { get; private set; }
-        public IBlackboard blackboard { get; private set; }
         public bool isRunning { get; private set; }
 
         /// <summary>Seconds of game time since the graph started; 0 when it is not running.</summary>
         public float elapsedTime { get { return isRunning ? Time.time - timeStarted : 0; } }
 
-        /// <summary>The start node; the first node added unless set.</summary>
-        public Node primeNode
+        /// <summary>The start node: the first node added.</summary>
+        public Node primeNode { get; private set; }
+
+        public T AddNode<T>() where T : Node
         {
-            get { return _primeNode; }
-            set { if (value == null || nodes.Contains(value)) _primeNode = value; }
-        }
-
-        public virtual Type baseNodeType { get { return typeof(Node); } }
-
-        public T AddNode<T>() where T : Node { return (T)AddNode(typeof(T)); }
-
-        public Node AddNode(Type nodeType)
-        {
-            if (nodeType == null || nodeType.IsAbstract || !baseNodeType.IsAssignableFrom(nodeType))
-            {
-                Debug.LogWarning(nodeType + " can't be added to " + GetType().Name + " graphs");
-                return null;
-            }
-            var node = (Node)Activator.CreateInstance(nodeType);
+            var node = Activator.CreateInstance<T>();
             node.graph = this;
             nodes.Add(node);
-            if (_primeNode == null) _primeNode = node;
+            if (primeNode == null) primeNode = node;
             return node;
         }
 
-        /// <summary>Links source to target as source's next out connection, or at indexToInsert.
-        /// Refused (null) past the source's maxOutConnections or the target's maxInConnections.</summary>
-        public Connection ConnectNodes(Node sourceNode, Node targetNode, int indexToInsert = -1)
+        /// <summary>Links source to target as source's next out connection; refused (null) past the source's maxOutConnections.</summary>
+        public Connection ConnectNodes(Node sourceNode, Node targetNode)
         {
             if (sourceNode == null || targetNode == null || sourceNode == targetNode)
             {
@@ -61,23 +44,13 @@ namespace NodeCanvas.Framework
                 Debug.LogWarning("Source node '" + sourceNode.name + "' can have no more out connections");
                 return null;
             }
-            if (targetNode.maxInConnections != -1 && targetNode.inConnections.Count >= targetNode.maxInConnections)
-            {
-                Debug.LogWarning("Target node '" + targetNode.name + "' can have no more in connections");
-                return null;
-            }
-            var connection = new Connection { sourceNode = sourceNode, targetNode = targetNode };
-            if (indexToInsert >= 0 && indexToInsert <= sourceNode.outConnections.Count)
-                sourceNode.outConnections.Insert(indexToInsert, connection);
-            else
-                sourceNode.outConnections.Add(connection);
-            targetNode.inConnections.Add(connection);
+            var connection = new Connection { targetNode = targetNode };
+            sourceNode.outConnections.Add(connection);
             return connection;
         }
 
-        /// <summary>Starts the graph for an agent; with autoUpdate it is updated every frame until it stops.
-        /// The callback gets the success of the stop.</summary>
-        public void StartGraph(Component agent, IBlackboard blackboard, bool autoUpdate, Action<bool> callback = null)
+        /// <summary>Starts the graph for an agent, updated every frame until it stops. The callback gets the success of the stop.</summary>
+        public void StartGraph(Component agent, Action<bool> callback)
         {
             if (isRunning)
             {
@@ -85,16 +58,11 @@ namespace NodeCanvas.Framework
                 return;
             }
             this.agent = agent;
-            this.blackboard = blackboard;
             onFinish = callback;
             timeStarted = Time.time;
             isRunning = true;
-            if (autoUpdate)
-            {
-                updater = MonoManager.current;
-                updater.onUpdate += UpdateGraph;
-            }
-            foreach (var node in nodes.ToArray()) node.OnGraphStarted();
+            updater = MonoManager.current;
+            updater.onUpdate += UpdateGraph;
             OnGraphStarted();
         }
 
@@ -112,7 +80,7 @@ namespace NodeCanvas.Framework
             foreach (var node in nodes.ToArray())
             {
                 node.OnGraphStoped();
-                node.Reset(false);
+                node.Reset();
             }
             OnGraphStoped();
             var callback = onFinish;

@@ -7,7 +7,5 @@ namespace NodeCanvas.Framework
         Success = 1,
         Running = 2,
         Resting = 3,
-        Error = 4,
-        Optional = 5,
     }
 }

@@ -8,7 +8,7 @@ namespace UnityEngine;
 
 internal static class Cloner
 {
-    internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+    internal static Object Instantiate(Object original, Transform parent)
     {
         if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
         if (!(original is GameObject) && !(original is Component))
@@ -27,20 +27,17 @@ internal static class Cloner
         clone.name = srcGo.name + "(Clone)";
         foreach (var kv in mapping) if (kv.Key is Component) CopyFields(kv.Key, kv.Value, mapping);
 
-        // place it: world values of the original unless given; inside the parent keep local values unless worldSpace
+        // inside the parent it keeps its local values; without one it takes the original's world values
         Transform t = clone.m_Transform, src = srcGo.m_Transform;
-        Vector3 pos = position ?? src.position; Quaternion rot = rotation ?? src.rotation;
         if (parent != null)
         {
             t.m_Parent = parent;
             parent.m_Children.Add(t);
-            if (worldSpace || position.HasValue) { t.position = pos; t.rotation = rot; }
         }
-        else { t.m_LocalPosition = pos; t.m_LocalRotation = rot; }
+        else { t.m_LocalPosition = src.position; t.m_LocalRotation = src.rotation; }
 
         bool inScene = parent == null || parent.gameObject.m_InScene;
         EngineCore.SetInScene(clone, inScene);
-        if (parent == null) EngineCore.SetScene(clone);
         if (clone.IsLive) EngineCore.Activate(clone);
         return mapping[original];
     }

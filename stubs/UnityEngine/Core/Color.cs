@@ -13,7 +13,6 @@ public struct Color : IEquatable<Color>
     public float a;
 
     public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-    public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
     public static Color red => new Color(1f, 0f, 0f, 1f);
     public static Color blue => new Color(0f, 0f, 1f, 1f);
@@ -23,15 +22,6 @@ public struct Color : IEquatable<Color>
 
     public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
     public static Color LerpUnclamped(Color a, Color b, float t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-
-    public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-    public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-    public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
-    public static Color operator *(Color a, float f) => new Color(a.r * f, a.g * f, a.b * f, a.a * f);
-    public static Color operator *(float f, Color a) => a * f;
-    public static Color operator /(Color a, float f) => new Color(a.r / f, a.g / f, a.b / f, a.a / f);
-    public static bool operator ==(Color x, Color y) { Color d = x - y; return d.r * d.r + d.g * d.g + d.b * d.b + d.a * d.a < 1e-10f; }
-    public static bool operator !=(Color x, Color y) => !(x == y);
 
     public override bool Equals(object other) => other is Color c && Equals(c);
     public bool Equals(Color o) => r == o.r && g == o.g && b == o.b && a == o.a;

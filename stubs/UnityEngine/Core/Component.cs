@@ -16,19 +16,13 @@ public class Component : Object
 
     public T GetComponent<T>() => m_GameObject.GetComponent<T>();
     public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-    public Component GetComponent(string type) => m_GameObject.GetComponent(type);
     public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-    public Component GetComponentInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentInChildren(type, includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-    public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentsInChildren(type, includeInactive);
     public T GetComponentInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentInParent<T>(includeInactive);
-    public Component GetComponentInParent(Type type, bool includeInactive = false) => m_GameObject.GetComponentInParent(type, includeInactive);
 
     public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
     public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
-    public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
-    public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
 }
 
 public class Behaviour : Component
@@ -54,21 +48,11 @@ public class MonoBehaviour : Behaviour
 {
     [NonSerialized] internal bool m_Awoken, m_Started, m_StartQueued;
 
-    public Coroutine StartCoroutine(IEnumerator routine) => EngineCore.StartCoroutine(this, routine, null);
-    public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-    public Coroutine StartCoroutine(string methodName, object value)
-    {
-        if (EngineCore.CallMethod(this, methodName, value, out _) is IEnumerator routine) return EngineCore.StartCoroutine(this, routine, methodName);
-        Debug.LogError($"Coroutine '{methodName}' couldn't be started!");
-        return null;
-    }
-    public void StopCoroutine(IEnumerator routine) => EngineCore.StopCoroutines(this, c => c.m_Routine == routine);
+    public Coroutine StartCoroutine(IEnumerator routine) => EngineCore.StartCoroutine(this, routine);
     public void StopCoroutine(Coroutine routine) => EngineCore.StopCoroutines(this, c => c == routine);
-    public void StopCoroutine(string methodName) => EngineCore.StopCoroutines(this, c => c.m_MethodName == methodName);
     public void StopAllCoroutines() => EngineCore.StopCoroutines(this, c => true);
 
     // Invoke runs on game time (paused by timeScale 0) even while the script is disabled.
     public void Invoke(string methodName, float time) => EngineCore.AddInvoke(this, methodName, time);
-    public void CancelInvoke() => EngineCore.CancelInvoke(this, null);
     public void CancelInvoke(string methodName) => EngineCore.CancelInvoke(this, methodName);
 }

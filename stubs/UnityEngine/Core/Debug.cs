@@ -4,33 +4,29 @@ using System.Diagnostics;
 
 namespace UnityEngine;
 
-public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
 public class UnityException : Exception
 {
-    public UnityException() { }
     public UnityException(string message) : base(message) { }
 }
 
 public interface ILogger
 {
     bool logEnabled { get; set; }
-    LogType filterLogType { get; set; }
     void Log(LogType logType, object message);
     void LogFormat(LogType logType, Object context, string format, params object[] args);
     void LogException(Exception exception, Object context);
 }
 
-// Sends what passes the filter to Application.logMessageReceived.
+// While logEnabled, logs go to Application.logMessageReceived.
 public class Logger : ILogger
 {
     public bool logEnabled { get; set; } = true;
-    public LogType filterLogType { get; set; } = LogType.Log;
-    public bool IsLogTypeAllowed(LogType t) => logEnabled && (t == LogType.Exception || filterLogType == LogType.Exception || t <= filterLogType);
     public void Log(LogType logType, object message) => LogFormat(logType, null, "{0}", message is Object o && o == null ? "null" : message?.ToString() ?? "Null");
     public void LogFormat(LogType logType, Object context, string format, params object[] args)
     {
-        if (!IsLogTypeAllowed(logType) || !Application.HasLogListeners) return;
+        if (!logEnabled || !Application.HasLogListeners) return;
         string text = args == null || args.Length == 0 ? format : string.Format(format, args);
         Application.RaiseLog(text, new StackTrace(3, false).ToString(), logType);
     }
@@ -45,11 +41,8 @@ public static class Debug
     public static ILogger unityLogger { get; } = new Logger();
 
     public static void Log(object message) => unityLogger.Log(LogType.Log, message);
-    public static void Log(object message, Object context) => unityLogger.Log(LogType.Log, message);
     public static void LogFormat(string format, params object[] args) => unityLogger.LogFormat(LogType.Log, null, format, args);
     public static void LogWarning(object message) => unityLogger.Log(LogType.Warning, message);
-    public static void LogWarning(object message, Object context) => unityLogger.Log(LogType.Warning, message);
     public static void LogError(object message) => unityLogger.Log(LogType.Error, message);
-    public static void LogError(object message, Object context) => unityLogger.Log(LogType.Error, message);
     public static void LogException(Exception exception) => unityLogger.LogException(exception, null);
 }

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine;
 
@@ -19,13 +18,11 @@ internal static class EngineCore
     static readonly List<(Object obj, double due)> s_DelayedDestroys = new List<(Object, double)>();
     internal static readonly List<AsyncOperation> s_PendingSceneLoads = new();
     internal static readonly List<AsyncOperation> s_PendingOps = new();   // done when the next frame starts
-    internal static Scene s_LoadingScene;
     [ThreadStatic] internal static GameObject s_PendingOwner;   // the object a component is being created for
     static bool s_EndOfFrame;
 
     // ---------- registry ----------
     internal static void Register(Object o) => s_Objects.Add(o);
-    internal static void SetScene(GameObject go) => go.m_Scene = s_LoadingScene.IsValid() ? s_LoadingScene : SceneManager.s_Active;
     internal static IEnumerable<GameObject> LiveGameObjects() => s_Objects.OfType<GameObject>().Where(g => !g.m_Destroyed && g.m_InScene).ToArray();
     // Objects of a type; GameObjects and components only from active objects in the scene (not prefab templates).
     internal static IEnumerable<Object> FindObjects(Type type)
@@ -85,7 +82,7 @@ internal static class EngineCore
     static object Message(Object target, string name) => CallMethod(target, name, null, out _);
     internal static bool SendMessageTo(MonoBehaviour b, string name, object value)
     {
-        if (CallMethod(b, name, value, out bool found) is IEnumerator routine && b.m_GameObject.IsLive) StartCoroutine(b, routine, null);
+        if (CallMethod(b, name, value, out bool found) is IEnumerator routine && b.m_GameObject.IsLive) StartCoroutine(b, routine);
         return found;
     }
 
@@ -104,8 +101,7 @@ internal static class EngineCore
             return go.m_Transform;
         }
         foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-            foreach (var req in rc.Types)
-                if (req != null && go.GetComponent(req) == null) AddComponent(go, req);
+            if (rc.m_Type0 != null && go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
         var c = CreateComponent(go, type);
         if (c is MonoBehaviour mb && go.IsLive) Enable(mb);
         return c;
@@ -174,7 +170,6 @@ internal static class EngineCore
     internal static void SetInScene(GameObject go, bool inScene)
     {
         foreach (var g in Subtree(go, false)) g.m_InScene = inScene;
-        if (inScene && go.m_Transform.m_Parent == null) SetScene(go);
     }
     internal static void EnabledChanged(Behaviour b, bool enabled)
     {
@@ -232,7 +227,7 @@ internal static class EngineCore
     }
 
     // ---------- coroutines: run at once to the first yield, then resumed by the frame ----------
-    internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+    internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
     {
         if (routine == null) { LogException(new NullReferenceException("routine is null")); return null; }
         if (owner.m_Destroyed || !owner.m_GameObject.IsLive)
@@ -240,7 +235,7 @@ internal static class EngineCore
             Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
             return null;
         }
-        var co = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+        var co = new Coroutine { m_Owner = owner };
         co.m_Stack.Push(routine);
         s_Coroutines.Add(co);
         Step(co);
@@ -329,7 +324,6 @@ internal static class EngineCore
     internal static void Frame(float dt)
     {
         Time.frameCount++;
-        Time.unscaledDeltaTime = dt;
         Time.deltaTime = dt * Time.timeScale;
         Time.s_Time += Time.deltaTime;
         Time.s_Realtime += dt;
@@ -348,7 +342,7 @@ internal static class EngineCore
                 b.m_StartQueued = false;
                 if (b.m_Destroyed || b.m_Started || !b.isActiveAndEnabled) continue;
                 b.m_Started = true;
-                if (Message(b, "Start") is IEnumerator routine && b.m_GameObject.IsLive) StartCoroutine(b, routine, "Start");
+                if (Message(b, "Start") is IEnumerator routine && b.m_GameObject.IsLive) StartCoroutine(b, routine);
             }
         }
         RunMessage("Update");
@@ -372,6 +366,6 @@ internal static class EngineCore
         foreach (var o in s_Objects) o.m_Destroyed = true;
         s_Objects.Clear(); s_Behaviours.Clear(); s_StartQueue.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
         s_DestroyQueue.Clear(); s_DelayedDestroys.Clear(); s_PendingSceneLoads.Clear(); s_PendingOps.Clear();
-        s_LoadingScene = default; s_EndOfFrame = false;
+        s_EndOfFrame = false;
     }
 }

@@ -33,8 +33,7 @@ public static class EngineHost
 
     // Stand-in only: all objects gone (no messages; old references == null), time 0, timeScale 1, PlayerPrefs empty in
     // memory (the file is rewritten on the next Save), input cleared, online again, asset cache emptied,
-    // logMessageReceived / sceneLoaded subscribers dropped, logger on. Kept: scene builders, platform, language,
-    // version and persistentDataPath.
+    // logMessageReceived / sceneLoaded subscribers dropped, logger on. Kept: scene builders and persistentDataPath.
     public static void Reset()
     {
         EngineCore.Reset();
@@ -45,7 +44,6 @@ public static class EngineHost
         SceneManager.Reset();
         Resources.Reset();
         Debug.unityLogger.logEnabled = true;
-        Debug.unityLogger.filterLogType = LogType.Log;
         OnReset?.Invoke();
     }
 
@@ -62,13 +60,12 @@ public static class EngineHost
     // ---- input, stand-in only: what is held now; Input reports it (and works out down/up) from the next frame ----
     public static void SetMousePosition(Vector2 screenPosition) => Input.s_MousePosition = new Vector3(screenPosition.x, screenPosition.y, 0);
     public static void SetMouseButton(int button, bool held) => Input.s_ButtonHeld[button] = held;
-    public static void SetKey(KeyCode key, bool held) { if (held) Input.s_KeysHeld.Add(key); else Input.s_KeysHeld.Remove(key); }
 
     // Stand-in only: puts a finger at a position: a new finger begins, a known one moves or stands (unless phase is given).
     public static void SetTouch(int fingerId, Vector2 position, TouchPhase? phase = null)
     {
         int i = Input.s_Touches.FindIndex(t => t.fingerId == fingerId);
-        var touch = i >= 0 ? Input.s_Touches[i] : new Touch { fingerId = fingerId, position = position, tapCount = 1 };
+        var touch = i >= 0 ? Input.s_Touches[i] : new Touch { fingerId = fingerId, position = position };
         touch.deltaPosition = position - touch.position;
         touch.position = position;
         touch.phase = phase ?? (i < 0 ? TouchPhase.Began : touch.deltaPosition == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved);
@@ -88,16 +85,11 @@ public static class EngineHost
 
     // ---- device and application state, stand-in only (Application reads these) ----
     public static NetworkReachability internetReachability { get => Application.s_Reachability; set => Application.s_Reachability = value; }
-    public static RuntimePlatform platform { get => Application.s_Platform; set => Application.s_Platform = value; }
-    public static SystemLanguage systemLanguage { get => Application.s_Language; set => Application.s_Language = value; }
-    public static string version { get => Application.s_Version; set => Application.s_Version = value; }
     // The folder for PlayerPrefs and the game's files; setting it makes PlayerPrefs read that folder's file on next use.
     public static string persistentDataPath { get => Application.persistentDataPath; set { Application.s_PersistentDataPath = value; PlayerPrefs.Reset(true); } }
     public static string lastOpenedURL => Application.s_LastOpenedURL;   // Application.OpenURL's address
-    public static bool quitRequested => Application.s_QuitRequested;     // Application.Quit was called
 
-    // Stand-in only: the app goes to the background or comes back: OnApplicationPause / OnApplicationFocus to live scripts.
-    public static void SetApplicationPause(bool paused) => Broadcast("OnApplicationPause", paused);
+    // Stand-in only: the app goes to the background or comes back: OnApplicationFocus to live scripts.
     public static void SetApplicationFocus(bool focused) => Broadcast("OnApplicationFocus", focused);
     // Stand-in only: the editor's scene view repaints: OnDrawGizmos to live scripts (a player never sends it).
     public static void DrawGizmos() => Broadcast("OnDrawGizmos", null);

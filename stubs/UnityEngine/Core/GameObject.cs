@@ -1,12 +1,9 @@
-// Stand-in for Unity's UnityEngine.GameObject and SendMessageOptions (engine not available here).
+// Stand-in for Unity's UnityEngine.GameObject (engine not available here).
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine;
-
-public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
 public sealed class GameObject : Object
 {
@@ -15,10 +12,8 @@ public sealed class GameObject : Object
     [NonSerialized] internal bool m_ActiveSelf = true;
     [NonSerialized] internal bool m_InScene = true;      // false for prefab templates held by Resources
     [NonSerialized] internal bool m_DontDestroyOnLoad;
-    [NonSerialized] internal Scene m_Scene;
     [NonSerialized] string m_Tag = "Untagged";
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, true) { }
     internal GameObject(string name, bool inScene)
     {
@@ -26,7 +21,6 @@ public sealed class GameObject : Object
         m_InScene = inScene;
         m_Transform = new Transform { m_GameObject = this };
         m_Components.Add(m_Transform);
-        if (inScene) EngineCore.SetScene(this);
     }
 
     public GameObject gameObject => this;
@@ -36,7 +30,6 @@ public sealed class GameObject : Object
     public bool CompareTag(string tag) => m_Tag == tag;
     public bool activeSelf => m_ActiveSelf;
     public bool activeInHierarchy => m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
-    public Scene scene { get { var r = m_Transform.root.gameObject; return !m_InScene ? default : r.m_DontDestroyOnLoad ? SceneManager.s_DontDestroyScene : r.m_Scene; } }
     internal bool IsLive => m_InScene && !m_Destroyed && activeInHierarchy;   // scripts get messages
 
     public void SetActive(bool value)
@@ -74,19 +67,16 @@ public sealed class GameObject : Object
     }
 
     // Calls the method on every script of this object; as in Unity, inactive objects get no messages.
-    public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-    public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-    public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-    public void SendMessage(string methodName, object value, SendMessageOptions options)
+    public void SendMessage(string methodName) => SendMessage(methodName, null);
+    public void SendMessage(string methodName, object value)
     {
         bool received = false;
         if (IsLive)
             foreach (var b in m_Components.OfType<MonoBehaviour>().ToArray())
                 if (!b.m_Destroyed) received |= EngineCore.SendMessageTo(b, methodName, value);
-        if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {methodName} has no receiver!");
+        if (!received) Debug.LogError($"SendMessage {methodName} has no receiver!");
     }
 
     // An active object by name, or by path ("a/b", "/root/child").
     public static GameObject Find(string name) => EngineCore.FindGameObject(name);
-    public static GameObject FindGameObjectWithTag(string tag) => EngineCore.LiveGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.CompareTag(tag));
 }

@@ -25,16 +25,10 @@ public class Object
     public static bool operator !=(Object x, Object y) => !(x == y);
     public static implicit operator bool(Object exists) => !IsNull(exists);
 
-    public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
-    public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null, null);
-    public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, true, position, rotation);
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, parent, true, position, rotation);
+    public static Object Instantiate(Object original) => Cloner.Instantiate(original, null);
+    public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent);
     public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
     public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-    public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
     // Destroy takes effect at the end of the frame (or after t seconds of game time).
     public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -49,5 +43,4 @@ public class Object
     public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
     public static Object FindObjectOfType(Type type) => EngineCore.FindObjects(type).FirstOrDefault();
     public static T[] FindObjectsOfType<T>() where T : Object => EngineCore.FindObjects(typeof(T)).Cast<T>().ToArray();
-    public static Object[] FindObjectsOfType(Type type) => EngineCore.FindObjects(type).ToArray();
 }

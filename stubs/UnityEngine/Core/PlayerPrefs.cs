@@ -11,9 +11,8 @@ public static class PlayerPrefs
     sealed class Store
     {
         public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-        public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
         public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
-        internal void Remove(string key) { ints.Remove(key); floats.Remove(key); strings.Remove(key); }
+        internal void Remove(string key) { ints.Remove(key); strings.Remove(key); }
     }
     static Store s_Store;   // read from the file on first use
     static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
@@ -30,13 +29,10 @@ public static class PlayerPrefs
 
     public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, new JsonSerializerOptions { WriteIndented = true }));
     public static void SetInt(string key, int value) { Values.Remove(key); Values.ints[key] = value; }
-    public static void SetFloat(string key, float value) { Values.Remove(key); Values.floats[key] = value; }
     public static void SetString(string key, string value) { Values.Remove(key); Values.strings[key] = value ?? ""; }
     public static int GetInt(string key, int defaultValue = 0) => Values.ints.TryGetValue(key, out var v) ? v : defaultValue;
-    public static float GetFloat(string key, float defaultValue = 0f) => Values.floats.TryGetValue(key, out var v) ? v : defaultValue;
     public static string GetString(string key, string defaultValue = "") => Values.strings.TryGetValue(key, out var v) ? v : defaultValue;
-    public static bool HasKey(string key) => Values.ints.ContainsKey(key) || Values.floats.ContainsKey(key) || Values.strings.ContainsKey(key);
-    public static void DeleteKey(string key) => Values.Remove(key);
+    public static bool HasKey(string key) => Values.ints.ContainsKey(key) || Values.strings.ContainsKey(key);
     public static void DeleteAll() => s_Store = new Store();
 
     // Drops the values in memory: reload reads the file again on next use, otherwise it starts empty.

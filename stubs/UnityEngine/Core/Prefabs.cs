@@ -53,12 +53,11 @@ internal static class Prefabs
             // components that a listed one requires, as the editor would have added them
             foreach (var comp in go.m_Components.ToArray())
                 foreach (RequireComponent rc in comp.GetType().GetCustomAttributes(typeof(RequireComponent), true))
-                    foreach (var req in rc.Types)
-                        if (req != null && !req.IsAbstract && go.GetComponent(req) == null)
-                        {
-                            if (req == typeof(RectTransform)) EngineCore.ReplaceTransform(go);
-                            else if (!typeof(Transform).IsAssignableFrom(req)) EngineCore.CreateComponent(go, req);
-                        }
+                    if (rc.m_Type0 is Type req && !req.IsAbstract && go.GetComponent(req) == null)
+                    {
+                        if (req == typeof(RectTransform)) EngineCore.ReplaceTransform(go);
+                        else if (!typeof(Transform).IsAssignableFrom(req)) EngineCore.CreateComponent(go, req);
+                    }
         }
         if (node.TryGetProperty("children", out var children) && children.ValueKind == JsonValueKind.Array)
             foreach (var child in children.EnumerateArray()) BuildNode(child, go.m_Transform, null, pending);

@@ -1,11 +1,10 @@
 // Stand-in for Unity's UnityEngine.Quaternion (engine not available here).
 using System;
-using System.Globalization;
 
 namespace UnityEngine;
 
 [Serializable]
-public struct Quaternion : IEquatable<Quaternion>
+public struct Quaternion
 {
     public float x;
     public float y;
@@ -13,7 +12,6 @@ public struct Quaternion : IEquatable<Quaternion>
     public float w;
 
     public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-    public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
     public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
     public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
@@ -33,22 +31,13 @@ public struct Quaternion : IEquatable<Quaternion>
             (xz - wy) * p.x + (yz + wx) * p.y + (1f - (xx + yy)) * p.z);
     }
 
-    public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - 1e-6f;
-    public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
     public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-    public static float Angle(Quaternion a, Quaternion b)
-    {
-        float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-        return dot > 1f - 1e-6f ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-    }
     public static Quaternion Inverse(Quaternion q) { float n = Dot(q, q); return n > 0 ? new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n) : identity; }
     public static Quaternion Normalize(Quaternion q)
     {
         float m = (float)Math.Sqrt(Dot(q, q));
         return m < 1e-30f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
     }
-    public Quaternion normalized => Normalize(this);
 
     public static Quaternion AngleAxis(float angle, Vector3 axis)
     {
@@ -103,29 +92,4 @@ public struct Quaternion : IEquatable<Quaternion>
         var q = System.Numerics.Quaternion.CreateFromRotationMatrix(new System.Numerics.Matrix4x4(r.x, r.y, r.z, 0, u.x, u.y, u.z, 0, f.x, f.y, f.z, 0, 0, 0, 0, 1));
         return Normalize(new Quaternion(q.X, q.Y, q.Z, q.W));
     }
-
-    public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-    {
-        t = Mathf.Clamp01(t);
-        float cos = Dot(a, b);
-        if (cos < 0) { cos = -cos; b = new Quaternion(-b.x, -b.y, -b.z, -b.w); }
-        float k0 = 1 - t, k1 = t;
-        if (cos < 0.9995f)
-        {
-            float theta = (float)Math.Acos(cos), sin = (float)Math.Sin(theta);
-            k0 = (float)Math.Sin((1 - t) * theta) / sin; k1 = (float)Math.Sin(t * theta) / sin;
-        }
-        return Normalize(new Quaternion(a.x * k0 + b.x * k1, a.y * k0 + b.y * k1, a.z * k0 + b.z * k1, a.w * k0 + b.w * k1));
-    }
-    public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-    {
-        t = Mathf.Clamp01(t);
-        if (Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-        return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-    }
-
-    public override bool Equals(object other) => other is Quaternion q && Equals(q);
-    public bool Equals(Quaternion o) => x == o.x && y == o.y && z == o.z && w == o.w;
-    public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
 }

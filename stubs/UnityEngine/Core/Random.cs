@@ -8,7 +8,6 @@ public static class Random
     static System.Random s_Rng = new System.Random();
 
     public static void InitState(int seed) => s_Rng = new System.Random(seed);
-    public static float value => (float)s_Rng.NextDouble();
     public static int Range(int minInclusive, int maxExclusive) => minInclusive >= maxExclusive ? minInclusive : s_Rng.Next(minInclusive, maxExclusive);
     public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)s_Rng.NextDouble() * (maxInclusive - minInclusive);
     public static Vector2 insideUnitCircle

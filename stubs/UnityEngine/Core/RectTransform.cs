@@ -11,7 +11,6 @@ public sealed class RectTransform : Transform
     public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
     public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
     public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-    public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
 
     // anchoredPosition is localPosition measured from the anchor point in the parent's rect (none without a RectTransform parent).
     Vector2 AnchorReference
@@ -33,11 +32,6 @@ public sealed class RectTransform : Transform
     {
         get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
         set { anchoredPosition = value; localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
-    }
-    public Vector2 offsetMin
-    {
-        get => anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot);
-        set { Vector2 d = value - offsetMin; m_SizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - m_Pivot); }
     }
     public Vector2 offsetMax
     {

@@ -6,38 +6,26 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement;
 
-public enum LoadSceneMode { Single = 0, Additive = 1 }
+public enum LoadSceneMode { Single = 0 }
 
-public struct Scene : IEquatable<Scene>
+public struct Scene
 {
-    internal int m_Handle;
     internal string m_Name;
 
     public string name => m_Name;
-    public int handle => m_Handle;
-    public bool IsValid() => m_Handle != 0;
-    public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
-    public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
-    public override bool Equals(object other) => other is Scene s && s == this;
-    public bool Equals(Scene other) => other == this;
-    public override int GetHashCode() => m_Handle;
 }
 
 public static class SceneManager
 {
     internal static readonly Dictionary<string, Action> s_Builders = new();
-    internal static Scene s_Active = new Scene { m_Handle = 1, m_Name = "" };
-    internal static readonly Scene s_DontDestroyScene = new Scene { m_Handle = -1, m_Name = "DontDestroyOnLoad" };
-    static int s_NextHandle = 1;
+    internal static Scene s_Active = new Scene { m_Name = "" };
 
     public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
     public static Scene GetActiveScene() => s_Active;
 
     // As in Unity, the load completes when the next frame starts.
-    public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
     public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName, mode);
-    public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
     public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
     {
         if (sceneName == null || !s_Builders.ContainsKey(sceneName))
@@ -45,7 +33,7 @@ public static class SceneManager
             Debug.LogError($"Scene '{sceneName}' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
             return null;
         }
-        var op = new AsyncOperation { m_Progress = 0.9f, m_OnDone = () => Load(sceneName, mode) };
+        var op = new AsyncOperation { m_OnDone = () => Load(sceneName, mode) };
         EngineCore.s_PendingSceneLoads.Add(op);
         return op;
     }
@@ -59,19 +47,16 @@ public static class SceneManager
             foreach (var go in EngineCore.LiveGameObjects().Where(g => g.transform.parent == null && !g.m_DontDestroyOnLoad).ToArray())
                 EngineCore.DestroyNow(go);
         }
-        var scene = new Scene { m_Handle = ++s_NextHandle, m_Name = sceneName };
+        var scene = new Scene { m_Name = sceneName };
         if (mode == LoadSceneMode.Single) { s_Active = scene; Time.s_LevelLoadTime = Time.s_Time; }
-        EngineCore.s_LoadingScene = scene;
-        try { EngineCore.Guard(s_Builders[sceneName]); }
-        finally { EngineCore.s_LoadingScene = default; }
+        EngineCore.Guard(s_Builders[sceneName]);
         foreach (var h in sceneLoaded?.GetInvocationList() ?? new Delegate[0])
             EngineCore.Guard(() => ((UnityAction<Scene, LoadSceneMode>)h)(scene, mode));
     }
 
     internal static void Reset()
     {
-        s_Active = new Scene { m_Handle = 1, m_Name = "" };
-        s_NextHandle = 1;
+        s_Active = new Scene { m_Name = "" };
         sceneLoaded = null;
     }
 }

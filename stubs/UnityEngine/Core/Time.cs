@@ -6,7 +6,6 @@ public static class Time
     static float s_TimeScale = 1f;
     internal static double s_Time, s_Realtime, s_LevelLoadTime;
     public static float deltaTime { get; internal set; }
-    public static float unscaledDeltaTime { get; internal set; }
     public static float time => (float)s_Time;
     public static float realtimeSinceStartup => (float)s_Realtime;
     public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoadTime);
@@ -17,7 +16,7 @@ public static class Time
 
     internal static void Reset()
     {
-        s_TimeScale = 1f; deltaTime = unscaledDeltaTime = 0; s_Time = s_Realtime = s_LevelLoadTime = 0;
+        s_TimeScale = 1f; deltaTime = 0; s_Time = s_Realtime = s_LevelLoadTime = 0;
         frameCount = 0; fixedDeltaTime = 0.02f;
     }
 }

@@ -1,14 +1,13 @@
 // Stand-in for Unity's UnityEngine.Transform and Space (engine not available here).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using SN = System.Numerics;
 
 namespace UnityEngine;
 
-public enum Space { World = 0, Self = 1 }
+public enum Space { Self = 1 }
 
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
     [SerializeField] internal Vector3 m_LocalPosition = Vector3.zero;
     [SerializeField] internal Quaternion m_LocalRotation = Quaternion.identity;
@@ -22,7 +21,6 @@ public class Transform : Component, IEnumerable
     public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
     public int childCount => m_Children.Count;
     public Transform GetChild(int index) => index >= 0 && index < m_Children.Count ? m_Children[index] : throw new UnityException("Transform child out of bounds");
-    public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
     public void SetParent(Transform p) => SetParent(p, true);
     public void SetParent(Transform p, bool worldPositionStays)
     {
@@ -56,7 +54,6 @@ public class Transform : Component, IEnumerable
     public void SetAsLastSibling() { if (m_Parent != null) { m_Parent.m_Children.Remove(this); m_Parent.m_Children.Add(this); } }
 
     public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-    public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = Quaternion.Normalize(value); }
     public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
     public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
 
@@ -94,17 +91,7 @@ public class Transform : Component, IEnumerable
     public Vector3 InverseTransformPoint(Vector3 p) => SN.Matrix4x4.Invert(WorldMatrix, out var inv) ? V(SN.Vector3.Transform(V(p), inv)) : p - position;
     public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
-    public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-    {
-        Quaternion q = Quaternion.Euler(eulers);
-        if (relativeTo == Space.Self) localRotation = m_LocalRotation * q; else rotation = q * rotation;
-    }
-    public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-    public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-    {
-        if (relativeTo == Space.Self) localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-        else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-    }
+    public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => m_LocalRotation = Quaternion.Normalize(m_LocalRotation * Quaternion.Euler(eulers));
     public void RotateAround(Vector3 point, Vector3 axis, float angle)
     {
         Quaternion q = Quaternion.AngleAxis(angle, axis);

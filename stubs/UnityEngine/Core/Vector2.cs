@@ -11,19 +11,15 @@ public struct Vector2 : IEquatable<Vector2>
     public float y;
 
     public Vector2(float x, float y) { this.x = x; this.y = y; }
-    public void Set(float newX, float newY) { x = newX; y = newY; }
     public float magnitude => (float)Math.Sqrt(x * x + y * y);
     public float sqrMagnitude => x * x + y * y;
     public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-    public void Normalize() => this = normalized;
 
     public static Vector2 zero => new Vector2(0, 0);
     public static Vector2 one => new Vector2(1, 1);
     public static Vector2 up => new Vector2(0, 1);
     public static Vector2 right => new Vector2(1, 0);
 
-    public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-    public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) => new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
     public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
     public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
     public static float Angle(Vector2 from, Vector2 to)
@@ -35,7 +31,6 @@ public struct Vector2 : IEquatable<Vector2>
 
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-    public static Vector2 operator *(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
     public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
     public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
     public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
@@ -52,20 +47,9 @@ public struct Vector2 : IEquatable<Vector2>
 }
 
 [Serializable]
-public struct Vector2Int : IEquatable<Vector2Int>
+public struct Vector2Int
 {
     public int x;
     public int y;
     public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-    public static Vector2Int zero => new Vector2Int(0, 0);
-    public static Vector2Int one => new Vector2Int(1, 1);
-    public static Vector2Int operator +(Vector2Int a, Vector2Int b) => new Vector2Int(a.x + b.x, a.y + b.y);
-    public static Vector2Int operator -(Vector2Int a, Vector2Int b) => new Vector2Int(a.x - b.x, a.y - b.y);
-    public static bool operator ==(Vector2Int a, Vector2Int b) => a.x == b.x && a.y == b.y;
-    public static bool operator !=(Vector2Int a, Vector2Int b) => !(a == b);
-    public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
-    public override bool Equals(object other) => other is Vector2Int v && Equals(v);
-    public bool Equals(Vector2Int o) => this == o;
-    public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
-    public override string ToString() => $"({x}, {y})";
 }

@@ -10,8 +10,6 @@ public class YieldInstruction { }
 public sealed class Coroutine : YieldInstruction
 {
     internal MonoBehaviour m_Owner;
-    internal IEnumerator m_Routine;
-    internal string m_MethodName;
     internal readonly Stack<IEnumerator> m_Stack = new();   // nested IEnumerators run inside
     internal object m_Wait;          // what it waits for (null: the next frame)
     internal double m_WaitUntil;     // WaitForSeconds: game time to resume at
@@ -52,26 +50,15 @@ public sealed class WaitWhile : CustomYieldInstruction
 public class AsyncOperation : YieldInstruction
 {
     internal bool m_IsDone;
-    internal float m_Progress;
     internal Action m_OnDone;        // work done when it completes (a scene load)
-    Action<AsyncOperation> m_Completed;
 
     public bool isDone => m_IsDone;
-    public float progress => m_IsDone ? 1f : m_Progress;
     public bool allowSceneActivation { get; set; } = true;
-    public event Action<AsyncOperation> completed
-    {
-        add { if (m_IsDone) value?.Invoke(this); else m_Completed += value; }
-        remove => m_Completed -= value;
-    }
 
-    // Completes the operation and raises completed (the stand-in's helpers call it).
     internal void SetDone()
     {
         if (m_IsDone) return;
         m_OnDone?.Invoke();
         m_IsDone = true;
-        var c = m_Completed; m_Completed = null;
-        if (c != null) EngineCore.Guard(() => c(this));
     }
 }

@@ -14,23 +14,19 @@ public sealed class AudioSource : Behaviour
 {
     [SerializeField] AudioClip m_Clip;
     [SerializeField] float m_Volume = 1f;
-    [SerializeField] bool m_Loop, m_Mute;
-    [SerializeField] bool m_PlayOnAwake = true;
+    [SerializeField] bool m_Loop;
     [System.NonSerialized] bool m_Playing;
-    [System.NonSerialized] double m_StartTime, m_OneShotEnd;
+    [System.NonSerialized] double m_StartTime;
 
     public AudioClip clip { get => m_Clip; set => m_Clip = value; }
     public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
     public bool loop { get => m_Loop; set => m_Loop = value; }
-    public bool mute { get => m_Mute; set => m_Mute = value; }
-    public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
 
     static double Now => Time.realtimeSinceStartup;
     double Elapsed => Now - m_StartTime;
     bool ClipRunning => m_Playing && m_Clip != null && Elapsed >= 0 && (m_Loop || Elapsed < m_Clip.length);
-    // Playing from Play until the clip's length has passed (a looping clip until Stop), or while a one-shot lasts.
-    public bool isPlaying => ClipRunning || Now < m_OneShotEnd;
-    public float time { get => ClipRunning ? (float)(m_Loop && m_Clip.length > 0 ? Elapsed % m_Clip.length : Elapsed) : 0f; set { if (m_Playing) m_StartTime = Now - value; } }
+    // Playing from Play until the clip's length has passed (a looping clip until Stop).
+    public bool isPlaying => ClipRunning;
 
     bool CanPlay()
     {
@@ -40,8 +36,7 @@ public sealed class AudioSource : Behaviour
     }
     public void Play() => PlayDelayed(0);
     public void PlayDelayed(float delay) { if (CanPlay()) { m_Playing = true; m_StartTime = Now + delay; } }
-    public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { if (clip != null && CanPlay() && Now + clip.length > m_OneShotEnd) m_OneShotEnd = Now + clip.length; }
-    public void Stop() { m_Playing = false; m_OneShotEnd = 0; }
+    public void Stop() => m_Playing = false;
 }
 
 public sealed class AudioListener : Behaviour

@@ -20,7 +20,6 @@ public class Camera : Behaviour
     public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
     public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
     public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
-    public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
     public int cullingMask { get => m_CullingMask; set => m_CullingMask = value; }
     public Color backgroundColor { get => m_BackgroundColor; set => m_BackgroundColor = value; }
     public RenderTexture targetTexture { get => m_TargetTexture; set => m_TargetTexture = value; }

@@ -1,18 +1,12 @@
 // Stand-in for Unity's UnityEngine.Canvas and CanvasGroup (engine not available here; values are kept).
 namespace UnityEngine;
 
-public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
 public sealed class Canvas : Behaviour
 {
-    [SerializeField] RenderMode m_RenderMode;
-    [SerializeField] Camera m_Camera;
     [SerializeField] bool m_OverrideSorting;
     [SerializeField] int m_SortingOrder;
     [SerializeField] float m_ScaleFactor = 1f;
     [SerializeField] float m_ReferencePixelsPerUnit = 100f;
-    public RenderMode renderMode { get => m_RenderMode; set => m_RenderMode = value; }
-    public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
     public bool overrideSorting { get => m_OverrideSorting; set => m_OverrideSorting = value; }
     public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
     public float scaleFactor { get => m_ScaleFactor; set => m_ScaleFactor = value; }
@@ -23,10 +17,8 @@ public sealed class CanvasGroup : Behaviour
 {
     [SerializeField] float m_Alpha = 1f;
     [SerializeField] bool m_Interactable = true;
-    [SerializeField] bool m_BlocksRaycasts = true;
     [SerializeField] bool m_IgnoreParentGroups;
     public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
     public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-    public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
     public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }
 }

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine;
 
-public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+public enum WrapMode { Once = 1, Default = 0, ClampForever = 8 }
 
 [Serializable]
 public struct Keyframe
@@ -20,9 +20,7 @@ public class AnimationCurve
 {
     [SerializeField] Keyframe[] m_Curve = new Keyframe[0];
     public AnimationCurve() { }
-    public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-    public Keyframe[] keys { get => (Keyframe[])m_Curve.Clone(); set => m_Curve = (value ?? new Keyframe[0]).OrderBy(k => k.time).ToArray(); }
-    public int length => m_Curve.Length;
+    public AnimationCurve(params Keyframe[] keys) { m_Curve = (keys ?? new Keyframe[0]).OrderBy(k => k.time).ToArray(); }
 
     public float Evaluate(float time)
     {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Screen, SystemInfo and Social (engine not available here; the host sets the screen).
+// Stand-in for Unity's UnityEngine.Screen, SystemInfo and Social (engine not available here).
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -8,23 +8,17 @@ namespace UnityEngine
 {
     public static class Screen
     {
-        // A portrait phone until the host says otherwise (SetResolution, dpi); EngineHost.Reset brings it back.
-        static Screen() => Reset();
-        internal static void Reset() { width = 1080; height = 1920; dpi = 440f; }
-        public static int width { get; private set; }
-        public static int height { get; private set; }
-        // set: stand-in only (the device's pixel density).
-        public static float dpi { get; set; }
-        public static Rect safeArea => new Rect(0, 0, width, height);
-        // Unity's own call; the host uses it to size the screen.
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
+        // A portrait phone.
+        public static int width => 1080;
+        public static int height => 1920;
+        public static float dpi => 440f;
     }
 
-    // What the machine running the program reports; set: stand-in only.
+    // What the machine running the program reports.
     public static class SystemInfo
     {
-        public static string operatingSystem { get; set; } = RuntimeInformation.OSDescription;
-        public static string deviceModel { get; set; } = Environment.MachineName;
+        public static string operatingSystem { get; } = RuntimeInformation.OSDescription;
+        public static string deviceModel { get; } = Environment.MachineName;
     }
 
     public static class Social
@@ -32,7 +26,6 @@ namespace UnityEngine
         public static ILocalUser localUser { get; } = new LocalUser();
         sealed class LocalUser : ILocalUser
         {
-            public bool authenticated => false;
             // No sign-in service here: authentication fails.
             public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
         }
@@ -46,7 +39,6 @@ namespace UnityEngine
 #pragma warning restore CA2255
         internal static void Hook() => EngineHost.OnReset += () =>
         {
-            Screen.Reset();
             AudioListener.volume = 1f; AudioListener.pause = false;
             Physics2D.gravity = new Vector2(0f, -9.81f);
         };
@@ -58,6 +50,5 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
-        bool authenticated { get; }
     }
 }

@@ -22,8 +22,6 @@ public abstract class UIBehaviour : MonoBehaviour
 public class EventSystem : UIBehaviour
 {
     static readonly List<EventSystem> s_Systems = new List<EventSystem>();
-    GameObject m_CurrentSelected;
-    [NonSerialized] Dictionary<int, GameObject> m_PointerOver;
 
     // The first enabled EventSystem, as in Unity.
     public static EventSystem current
@@ -31,16 +29,9 @@ public class EventSystem : UIBehaviour
         get { s_Systems.RemoveAll(s => s == null); return s_Systems.Count > 0 ? s_Systems[0] : null; }
         set { if (s_Systems.Remove(value)) s_Systems.Insert(0, value); }
     }
-    public GameObject currentSelectedGameObject => m_CurrentSelected;
-    // No input module here: the host selects (a pressed button, say) or clears it, as the module would.
-    public void SetSelectedGameObject(GameObject selected) => m_CurrentSelected = selected;
-
-    // Whether the pointer (-1: the mouse, else a touch's fingerId) is over a live UI object, as the host said.
-    public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
-    public bool IsPointerOverGameObject(int pointerId) => Over.TryGetValue(pointerId, out var go) && go != null && go.activeInHierarchy;
-    // Stand-in only: the host says which UI object the pointer is over (null: none), as the input module's raycast would.
-    public void SetPointerOverGameObject(GameObject over, int pointerId = -1) { if (over == null) Over.Remove(pointerId); else Over[pointerId] = over; }
-    Dictionary<int, GameObject> Over => m_PointerOver ??= new Dictionary<int, GameObject>();
+    // No input module here: nothing is selected, and no pointer is over a UI object.
+    public GameObject currentSelectedGameObject => null;
+    public bool IsPointerOverGameObject(int pointerId) => false;
 
     void OnEnable() { if (!s_Systems.Contains(this)) s_Systems.Add(this); }
     void OnDisable() => s_Systems.Remove(this);
@@ -48,43 +39,26 @@ public class EventSystem : UIBehaviour
 
 public class BaseEventData
 {
-    readonly EventSystem m_EventSystem;
-    public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-    public bool used { get; private set; }
-    public void Use() => used = true;
-    public GameObject selectedObject => m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null;
+    public BaseEventData(EventSystem eventSystem) { }
 }
 
 public struct RaycastResult
 {
     public GameObject gameObject { get; set; }
-    public BaseRaycaster module;
-    public Vector3 worldPosition;
-    public Vector2 screenPosition;
-    public bool isValid => gameObject != null;
 }
 
-public abstract class BaseRaycaster : UIBehaviour
-{
-    public virtual Camera eventCamera => null;
-}
+public abstract class BaseRaycaster : UIBehaviour { }
 
 public class PointerEventData : BaseEventData
 {
-    public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+    public enum InputButton { Left = 0 }
     public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     public int pointerId { get; set; } = -1;
     public InputButton button { get; set; }
     public Vector2 position { get; set; }
-    public Vector2 delta { get; set; }
     public Vector2 pressPosition { get; set; }
     public RaycastResult pointerCurrentRaycast { get; set; }
-    public RaycastResult pointerPressRaycast { get; set; }
-    public GameObject pointerEnter { get; set; }
-    public GameObject pointerPress { get; set; }
-    public GameObject pointerDrag { get; set; }
     public bool dragging { get; set; }
-    public int clickCount { get; set; }
 }
 
 public static class ExecuteEvents

@@ -8,10 +8,9 @@ using System.Runtime.ExceptionServices;
 namespace UnityEngine.Events;
 
 public delegate void UnityAction();
-public delegate void UnityAction<T0>(T0 arg0);
 public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-public enum PersistentListenerMode { EventDefined = 0, Void = 1, Object = 2, Int = 3, Float = 4, String = 5, Bool = 6 }
+public enum PersistentListenerMode { EventDefined = 0, Void = 1, Int = 3, Bool = 6 }
 
 // A prefab's bound call as Unity serializes it, e.g. "m_OnClick": {"m_PersistentCalls": {"m_Calls": [{"m_Target": "path#Type",
 // "m_MethodName": "ButtonEvent_Close", "m_Mode": 1, "m_Arguments": {"m_BoolArgument": true}}]}}.
@@ -19,10 +18,7 @@ public enum PersistentListenerMode { EventDefined = 0, Void = 1, Object = 2, Int
 [Serializable]
 internal class ArgumentCache
 {
-    [SerializeField] internal Object m_ObjectArgument;
     [SerializeField] internal int m_IntArgument;
-    [SerializeField] internal float m_FloatArgument;
-    [SerializeField] internal string m_StringArgument;
     [SerializeField] internal bool m_BoolArgument;
 }
 
@@ -45,21 +41,18 @@ public abstract class UnityEventBase
 {
     [SerializeField] internal PersistentCallGroup m_PersistentCalls = new PersistentCallGroup();
     // Listeners added at run time are not serialized, so Instantiate does not copy them (as in Unity).
-    [NonSerialized] List<(Delegate key, Action<object[]> call)> m_RuntimeCalls;
-    List<(Delegate key, Action<object[]> call)> Runtime => m_RuntimeCalls ??= new List<(Delegate, Action<object[]>)>();
+    [NonSerialized] List<Action<object[]>> m_RuntimeCalls;
+    List<Action<object[]>> Runtime => m_RuntimeCalls ??= new List<Action<object[]>>();
     List<PersistentCall> Calls => (m_PersistentCalls ??= new PersistentCallGroup()).m_Calls ??= new List<PersistentCall>();
     protected abstract Type[] ArgTypes { get; }
 
-    protected void Add(Delegate key, Action<object[]> call) { if (key != null) Runtime.Add((key, call)); }
-    protected void Remove(Delegate key) { int i = Runtime.FindLastIndex(r => Equals(r.key, key)); if (i >= 0) Runtime.RemoveAt(i); }
-    public void RemoveAllListeners() => Runtime.Clear();
-    public int GetPersistentEventCount() => Calls.Count;
+    protected void Add(Action<object[]> call) => Runtime.Add(call);
 
     // Unity's order: the persistent calls first, then the listeners added at run time.
     protected void InvokeAll(object[] args)
     {
         foreach (var call in Calls.ToArray()) Invoke(call, args);
-        foreach (var r in Runtime.ToArray()) r.call(args);
+        foreach (var r in Runtime.ToArray()) r(args);
     }
 
     void Invoke(PersistentCall call, object[] args)
@@ -69,32 +62,25 @@ public abstract class UnityEventBase
         (Type[] types, object[] values) = call.m_Mode switch
         {
             PersistentListenerMode.EventDefined => (ArgTypes, args),
-            PersistentListenerMode.Void => (Type.EmptyTypes, new object[0]),
             PersistentListenerMode.Int => (new[] { typeof(int) }, new object[] { a.m_IntArgument }),
-            PersistentListenerMode.Float => (new[] { typeof(float) }, new object[] { a.m_FloatArgument }),
-            PersistentListenerMode.String => (new[] { typeof(string) }, new object[] { a.m_StringArgument }),
             PersistentListenerMode.Bool => (new[] { typeof(bool) }, new object[] { a.m_BoolArgument }),
-            _ => (null, new object[] { a.m_ObjectArgument == null ? null : a.m_ObjectArgument }),
+            _ => (Type.EmptyTypes, new object[0]),   // Void
         };
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         MethodInfo m = null;
         for (var t = call.m_Target.GetType(); t != null && m == null; t = t.BaseType)
-            m = t.GetMethods(flags).FirstOrDefault(mi => mi.Name == call.m_MethodName && Fits(mi.GetParameters(), types));
+            m = t.GetMethods(flags).FirstOrDefault(mi => mi.Name == call.m_MethodName && mi.GetParameters().Select(p => p.ParameterType).SequenceEqual(types));
         if (m == null) { Debug.LogError($"Missing method {call.m_MethodName} on {call.m_Target.GetType().Name} for a persistent listener"); return; }
         try { m.Invoke(m.IsStatic ? null : call.m_Target, values); }
         catch (TargetInvocationException e) when (e.InnerException != null) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
     }
-    static bool Fits(ParameterInfo[] ps, Type[] types) => types == null
-        ? ps.Length == 1 && typeof(Object).IsAssignableFrom(ps[0].ParameterType)
-        : ps.Select(p => p.ParameterType).SequenceEqual(types);
 }
 
 [Serializable]
 public class UnityEvent : UnityEventBase
 {
     protected override Type[] ArgTypes => Type.EmptyTypes;
-    public void AddListener(UnityAction call) => Add(call, a => call());
-    public void RemoveListener(UnityAction call) => Remove(call);
+    public void AddListener(UnityAction call) { if (call != null) Add(a => call()); }
     public void Invoke() => InvokeAll(new object[0]);
 }
 
@@ -102,7 +88,5 @@ public class UnityEvent : UnityEventBase
 public class UnityEvent<T0> : UnityEventBase
 {
     protected override Type[] ArgTypes => new[] { typeof(T0) };
-    public void AddListener(UnityAction<T0> call) => Add(call, a => call((T0)a[0]));
-    public void RemoveListener(UnityAction<T0> call) => Remove(call);
     public void Invoke(T0 arg0) => InvokeAll(new object[] { arg0 });
 }

@@ -3,58 +3,30 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking;
 
-public abstract class UploadHandler : IDisposable
-{
-    internal byte[] m_Data;
-    public byte[] data => m_Data;
-    public string contentType { get; set; } = "application/octet-stream";
-    public void Dispose() { }
-}
+public abstract class UploadHandler { internal byte[] m_Data; }
 
 public sealed class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { m_Data = data; } }
 
-public class DownloadHandler : IDisposable
-{
-    internal byte[] m_Data;
-    public byte[] data => m_Data;
-    public string text => m_Data == null ? null : Encoding.UTF8.GetString(m_Data);
-    public void Dispose() { }
-}
-
-public sealed class DownloadHandlerBuffer : DownloadHandler { }
-
-public class UnityWebRequestAsyncOperation : AsyncOperation
-{
-    public UnityWebRequest webRequest { get; internal set; }
-}
+public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
 public class UnityWebRequest : IDisposable
 {
-    public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
     static readonly HttpClient s_Client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
     readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+    readonly string m_Url, m_Method;
     UnityWebRequestAsyncOperation m_Op;
     readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
     volatile bool m_Done;
 
-    public UnityWebRequest(string url, string method = "GET") { this.url = url; this.method = method; }
-    public string url { get; set; }
-    public string method { get; set; }
-    public int timeout { get; set; }
+    public UnityWebRequest(string url, string method = "GET") { m_Url = url; m_Method = method; }
     public UploadHandler uploadHandler { get; set; }
-    public DownloadHandler downloadHandler { get; set; }
     public bool isDone => m_Done;
-    public Result result { get; private set; } = Result.InProgress;
-    public bool isNetworkError => result == Result.ConnectionError;
-    public bool isHttpError => result == Result.ProtocolError;
     public string error { get; private set; }
-    public long responseCode { get; private set; }
     public void SetRequestHeader(string name, string value)
     {
         if (m_Op != null) throw new InvalidOperationException("UnityWebRequest has already been sent and its request headers cannot be altered");
@@ -65,8 +37,7 @@ public class UnityWebRequest : IDisposable
     public UnityWebRequestAsyncOperation SendWebRequest()
     {
         if (m_Op != null) throw new InvalidOperationException("UnityWebRequest has already been sent; cannot begin sending the request again");
-        m_Op = new UnityWebRequestAsyncOperation { webRequest = this };
-        if (timeout > 0) m_Cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
+        m_Op = new UnityWebRequestAsyncOperation();
         _ = Send();
         return m_Op;
     }
@@ -75,35 +46,32 @@ public class UnityWebRequest : IDisposable
     {
         try
         {
-            using var msg = new HttpRequestMessage(new HttpMethod(method ?? "GET"), url);
-            if (uploadHandler?.data != null)
+            using var msg = new HttpRequestMessage(new HttpMethod(m_Method ?? "GET"), m_Url);
+            if (uploadHandler?.m_Data != null)
             {
-                msg.Content = new ByteArrayContent(uploadHandler.data);
-                msg.Content.Headers.TryAddWithoutValidation("Content-Type", m_Headers.TryGetValue("Content-Type", out var ct) ? ct : uploadHandler.contentType);
+                msg.Content = new ByteArrayContent(uploadHandler.m_Data);
+                msg.Content.Headers.TryAddWithoutValidation("Content-Type", m_Headers.TryGetValue("Content-Type", out var ct) ? ct : "application/octet-stream");
             }
             foreach (var h in m_Headers)
                 if (!h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase) && !msg.Headers.TryAddWithoutValidation(h.Key, h.Value)) msg.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
             using var response = await s_Client.SendAsync(msg, m_Cancel.Token).ConfigureAwait(false);
-            byte[] body = await response.Content.ReadAsByteArrayAsync(m_Cancel.Token).ConfigureAwait(false);
-            responseCode = (long)response.StatusCode;
-            if (downloadHandler != null) downloadHandler.m_Data = body;
-            if (responseCode >= 400) Finish(Result.ProtocolError, $"HTTP/{response.Version.Major}.{response.Version.Minor} {responseCode} {response.ReasonPhrase}");
-            else Finish(Result.Success, null);
+            long code = (long)response.StatusCode;
+            Finish(code >= 400 ? $"HTTP/{response.Version.Major}.{response.Version.Minor} {code} {response.ReasonPhrase}" : null);
         }
-        catch (OperationCanceledException) { Finish(Result.ConnectionError, m_Cancel.IsCancellationRequested && timeout <= 0 ? "Request aborted" : "Request timeout"); }
-        catch (HttpRequestException e) { Finish(Result.ConnectionError, e.InnerException is SocketException s && s.SocketErrorCode == SocketError.HostNotFound ? "Cannot resolve destination host" : "Cannot connect to destination host"); }
-        catch (Exception e) { Finish(Result.ConnectionError, e.Message); }
+        catch (OperationCanceledException) { Finish(m_Cancel.IsCancellationRequested ? "Request aborted" : "Request timeout"); }
+        catch (HttpRequestException e) { Finish(e.InnerException is SocketException s && s.SocketErrorCode == SocketError.HostNotFound ? "Cannot resolve destination host" : "Cannot connect to destination host"); }
+        catch (Exception e) { Finish(e.Message); }
     }
 
     // On the thread where the call ended: the results are written first, then the operation is marked done.
-    void Finish(Result r, string err)
+    void Finish(string err)
     {
-        result = r; error = err;
+        error = err;
         Thread.MemoryBarrier();
         m_Done = true;
         m_Op.SetDone();
     }
 
     public void Abort() { if (m_Op != null && !m_Done) m_Cancel.Cancel(); }
-    public void Dispose() { Abort(); downloadHandler?.Dispose(); uploadHandler?.Dispose(); }
+    public void Dispose() => Abort();
 }

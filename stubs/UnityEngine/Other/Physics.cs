@@ -1,26 +1,16 @@
-// Stand-in for Unity's 3D physics: Rigidbody, Collider, BoxCollider, Collision, RaycastHit and Physics queries (engine not available here; no simulation: queries are answered from the enabled box colliders in world space, collisions are sent by the host).
+// Stand-in for Unity's 3D physics: Rigidbody, Collider, BoxCollider, Collision, RaycastHit and Physics queries (engine not available here; no simulation: queries are answered from the enabled box colliders in world space).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine;
 
-public sealed class Rigidbody : Component
-{
-    [SerializeField] float m_Mass = 1f;
-    [SerializeField] bool m_IsKinematic;
-    [NonSerialized] Vector3 m_Velocity;
-    public float mass { get => m_Mass; set => m_Mass = Math.Max(1e-7f, value); }
-    public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
-    public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
-}
+public sealed class Rigidbody : Component { }
 
 public class Collider : Component
 {
     [SerializeField] bool m_Enabled = true;
-    [SerializeField] bool m_IsTrigger;
     public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-    public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
     public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>(true);
     public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     internal virtual bool RayHit(Ray ray, out float distance) { distance = 0; return false; }
@@ -28,39 +18,30 @@ public class Collider : Component
 
 public class BoxCollider : Collider
 {
-    [SerializeField] Vector3 m_Center;
     [SerializeField] Vector3 m_Size = Vector3.one;
-    public Vector3 center { get => m_Center; set => m_Center = value; }
     public Vector3 size { get => m_Size; set => m_Size = value; }
     Vector3 Size { get { var s = transform.lossyScale; return new Vector3(Math.Abs(m_Size.x * s.x), Math.Abs(m_Size.y * s.y), Math.Abs(m_Size.z * s.z)); } }
     // The world box around the rotated box.
-    public override Bounds bounds => Physics.Box(transform.TransformPoint(m_Center), Size * 0.5f, transform.rotation);
+    public override Bounds bounds => Physics.Box(transform.position, Size * 0.5f, transform.rotation);
     // The ray in the box's own frame against the box there.
     internal override bool RayHit(Ray ray, out float distance)
     {
         Quaternion inv = Quaternion.Inverse(transform.rotation);
-        return new Bounds(Vector3.zero, Size).IntersectRay(new Ray(inv * (ray.origin - transform.TransformPoint(m_Center)), inv * ray.direction), out distance);
+        return new Bounds(Vector3.zero, Size).IntersectRay(new Ray(inv * (ray.origin - transform.position), inv * ray.direction), out distance);
     }
 }
 
 public class Collision
 {
-    // Stand-in only: the host builds the collision it sends with SendMessage (collider: the other object's).
-    public Collision(Collider collider, Vector3 relativeVelocity = default) { this.collider = collider; this.relativeVelocity = relativeVelocity; }
     public Collider collider { get; }
-    public Vector3 relativeVelocity { get; }
     public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null;
-    public Transform transform => gameObject != null ? gameObject.transform : null;
 }
 
 public struct RaycastHit
 {
     public Collider collider { get; set; }
-    public Vector3 point { get; set; }
     public float distance { get; set; }
-    public Transform transform => collider != null ? collider.transform : null;
-    public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 }
 
 public static class Physics
@@ -73,11 +54,9 @@ public static class Physics
         hitInfo = default;
         foreach (var c in Live(layerMask))
             if (c.RayHit(ray, out float d) && d <= maxDistance && (hitInfo.collider == null || d < hitInfo.distance))
-                hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                hitInfo = new RaycastHit { collider = c, distance = d };
         return hitInfo.collider != null;
     }
-    public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
     // The query box (half extents, turned by orientation) against each collider's world box.
     public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers)
         => Live(layerMask).Where(c => Box(center, halfExtents, orientation).Intersects(c.bounds)).ToArray();

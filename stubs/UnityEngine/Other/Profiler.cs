@@ -1,9 +1,4 @@
-// Stand-in for Unity's UnityEngine.Profiling.Profiler (engine not available here; samples are not recorded, memory comes from the .NET runtime).
+// Stand-in for Unity's UnityEngine.Profiling.Profiler (engine not available here; the game only names its namespace).
 namespace UnityEngine.Profiling;
 
-public static class Profiler
-{
-    public static void BeginSample(string name) { }
-    public static void EndSample() { }
-    public static long GetTotalAllocatedMemoryLong() => System.GC.GetTotalMemory(false);
-}
+public static class Profiler { }

@@ -7,15 +7,13 @@ using System.Linq;
 
 namespace UnityEngine;
 
-public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+public enum TextureFormat { RGBA32 = 4 }
 
 public class Renderer : Component
 {
-    [SerializeField] bool m_Enabled = true;
     [SerializeField] Material m_Material;
     [SerializeField] int m_SortingOrder;
     [NonSerialized] bool m_Instanced;
-    public bool enabled { get => m_Enabled; set => m_Enabled = value; }
     public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
     public Material sharedMaterial { get => m_Material; set { m_Material = value; m_Instanced = false; } }
     // As in Unity, the first use copies the shared material, so changes stay with this renderer.
@@ -24,20 +22,6 @@ public class Renderer : Component
         get { if (!m_Instanced && m_Material != null) { m_Material = new Material(m_Material) { name = m_Material.name + " (Instance)" }; m_Instanced = true; } return m_Material; }
         set => sharedMaterial = value;
     }
-    // The world box around LocalBounds under this object's transform.
-    public Bounds bounds
-    {
-        get
-        {
-            Bounds l = LocalBounds(out bool world);
-            if (world) return l;
-            Vector3 c = l.center, e = l.extents;
-            var b = new Bounds(transform.TransformPoint(c), Vector3.zero);
-            for (int i = 0; i < 8; i++) b.Encapsulate(transform.TransformPoint(c + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
-            return b;
-        }
-    }
-    internal virtual Bounds LocalBounds(out bool world) { world = false; return new Bounds(Vector3.zero, Vector3.zero); }
 }
 
 public class MeshRenderer : Renderer { }
@@ -46,14 +30,11 @@ public sealed class SpriteRenderer : Renderer
 {
     [SerializeField] Sprite m_Sprite;
     [SerializeField] Color m_Color = Color.white;
-    [SerializeField] bool m_FlipX;
     [SerializeField] Vector2 m_Size;
     public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
     public Color color { get => m_Color; set => m_Color = value; }
-    public bool flipX { get => m_FlipX; set => m_FlipX = value; }
     // The size set (for a sliced or tiled sprite), else the sprite's own.
     public Vector2 size { get => m_Size != Vector2.zero || m_Sprite == null ? m_Size : (Vector2)m_Sprite.bounds.size; set => m_Size = value; }
-    internal override Bounds LocalBounds(out bool world) { world = false; return m_Size != Vector2.zero || m_Sprite == null ? new Bounds(Vector3.zero, m_Size) : m_Sprite.bounds; }
 }
 
 public sealed class LineRenderer : Renderer
@@ -93,13 +74,6 @@ public sealed class LineRenderer : Renderer
     public Color endColor { get => m_Gradient.Evaluate(1f); set => SetEnds(startColor, value); }
     static Gradient Copy(Gradient g) { var c = new Gradient(); c.SetKeys(g.colorKeys, g.alphaKeys); return c; }
     void SetEnds(Color a, Color b) => m_Gradient.SetKeys(new[] { new GradientColorKey(a, 0f), new GradientColorKey(b, 1f) }, new[] { new GradientAlphaKey(a.a, 0f), new GradientAlphaKey(b.a, 1f) });
-    internal override Bounds LocalBounds(out bool world)
-    {
-        world = m_UseWorldSpace;
-        var b = new Bounds(m_Positions.Count > 0 ? m_Positions[0] : Vector3.zero, Vector3.zero);
-        foreach (var p in m_Positions) b.Encapsulate(p);
-        return b;
-    }
 }
 
 public sealed class Shader : Object
@@ -115,17 +89,12 @@ public sealed class Shader : Object
 
 public class Material : Object
 {
-    [Serializable] internal struct Property { public string name; public Color value; public Texture texture; }
-    [SerializeField] Shader m_Shader;
+    [Serializable] internal struct Property { public string name; public Color value; }
     [SerializeField] List<Property> m_Properties = new List<Property>();
 
     Material() { }
-    public Material(Shader shader) { m_Shader = shader; }
-    public Material(Material source) { name = source.name; m_Shader = source.m_Shader; m_Properties = new List<Property>(source.m_Properties); }
-
-    public Shader shader { get => m_Shader; set => m_Shader = value; }
-    public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-    public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+    public Material(Shader shader) { }
+    public Material(Material source) { name = source.name; m_Properties = new List<Property>(source.m_Properties); }
 
     int Find(string n) => m_Properties.FindIndex(p => p.name == n);
     void Put(string n, Func<Property, Property> change)
@@ -137,9 +106,6 @@ public class Material : Object
     public void SetFloat(string name, float value) => Put(name, p => { p.value.r = value; return p; });
     public float GetFloat(string name) { int i = Find(name); return i >= 0 ? m_Properties[i].value.r : 0f; }
     public void SetColor(string name, Color value) => Put(name, p => { p.value = value; return p; });
-    public Color GetColor(string name) { int i = Find(name); return i >= 0 ? m_Properties[i].value : default; }
-    public void SetTexture(string name, Texture value) => Put(name, p => { p.texture = value; return p; });
-    public Texture GetTexture(string name) { int i = Find(name); return i >= 0 ? m_Properties[i].texture : null; }
 }
 
 public class Texture : Object
@@ -173,7 +139,6 @@ public sealed class Texture2D : Texture
 
 public class RenderTexture : Texture
 {
-    RenderTexture() { }
     public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; }
     public static RenderTexture active { get; set; }
 }
@@ -201,11 +166,7 @@ public sealed class Sprite : Object
     }
 }
 
-public sealed class Font : Object
-{
-    public Font() { }
-    public Font(string name) { this.name = name; }
-}
+public sealed class Font : Object { }
 
 public static class Graphics
 {

@@ -8,7 +8,6 @@ public class SpriteAtlas : Object
     // The packed sprites' names when the atlas asset lists them; an atlas that lists none holds any name (the art is not kept here).
     [SerializeField] string[] m_PackedSpriteNames = new string[0];
     SpriteAtlas() { }
-    public int spriteCount => m_PackedSpriteNames.Length;
     // A new blank sprite of that name each call; null for a name the atlas does not hold.
     public Sprite GetSprite(string name)
     {

@@ -7,15 +7,10 @@ namespace UnityEngine.UI;
 
 public abstract class Graphic : UIBehaviour
 {
-    [SerializeField] protected Material m_Material;
     [SerializeField] Color m_Color = Color.white;
-    [SerializeField] bool m_RaycastTarget = true;
     public virtual Color color { get => m_Color; set => m_Color = value; }
-    public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
-    public virtual Material material { get => m_Material; set => m_Material = value; }
     public RectTransform rectTransform => transform as RectTransform;
     public Canvas canvas => GetComponentInParent<Canvas>();
-    public virtual void SetNativeSize() { }
 }
 
 public abstract class MaskableGraphic : Graphic { }
@@ -23,23 +18,17 @@ public abstract class MaskableGraphic : Graphic { }
 public class Text : MaskableGraphic
 {
     [SerializeField] protected string m_Text = "";
-    [SerializeField] Font m_Font;
-    [SerializeField] int m_FontSize = 14;
     public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
-    public Font font { get => m_Font; set => m_Font = value; }
-    public int fontSize { get => m_FontSize; set => m_FontSize = value; }
 }
 
 public class Image : MaskableGraphic
 {
     [SerializeField] Sprite m_Sprite;
     [SerializeField] float m_FillAmount = 1f;
-    [SerializeField] bool m_PreserveAspect;
     public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
     public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-    public bool preserveAspect { get => m_PreserveAspect; set => m_PreserveAspect = value; }
     // The sprite's pixel size over its pixels per unit (against the canvas's 100 per unit), with the anchors closed up, as Unity sizes it.
-    public override void SetNativeSize()
+    public void SetNativeSize()
     {
         var rt = rectTransform;
         if (m_Sprite == null || rt == null) return;
@@ -52,9 +41,7 @@ public class Image : MaskableGraphic
 
 public class RawImage : MaskableGraphic
 {
-    [SerializeField] Texture m_Texture;
     [SerializeField] Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
-    public Texture texture { get => m_Texture; set => m_Texture = value; }
     public Rect uvRect { get => m_UVRect; set => m_UVRect = value; }
 }
 
@@ -98,11 +85,8 @@ public class Toggle : Selectable, IPointerClickHandler
     [Serializable] public class ToggleEvent : UnityEvent<bool> { }
     [SerializeField] bool m_IsOn;
     [SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
-    public Graphic graphic;
-    public ToggleEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
     // A change notifies onValueChanged; setting the same value does not.
     public bool isOn { get => m_IsOn; set { if (m_IsOn == value) return; m_IsOn = value; m_OnValueChanged.Invoke(value); } }
-    public void SetIsOnWithoutNotify(bool value) => m_IsOn = value;
     public virtual void OnPointerClick(PointerEventData eventData)
     {
         if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) isOn = !isOn;
@@ -112,23 +96,15 @@ public class Toggle : Selectable, IPointerClickHandler
 public class Slider : Selectable
 {
     [Serializable] public class SliderEvent : UnityEvent<float> { }
-    [SerializeField] float m_MinValue;
-    [SerializeField] float m_MaxValue = 1f;
-    [SerializeField] bool m_WholeNumbers;
     [SerializeField] protected float m_Value;
     [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
-    public float minValue { get => m_MinValue; set => m_MinValue = value; }
-    public float maxValue { get => m_MaxValue; set => m_MaxValue = value; }
-    public bool wholeNumbers { get => m_WholeNumbers; set => m_WholeNumbers = value; }
-    public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-    // Clamped to the range (and rounded with wholeNumbers); a change notifies onValueChanged.
+    // Clamped to the default range 0..1; a change notifies onValueChanged.
     public virtual float value
     {
-        get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value;
+        get => m_Value;
         set
         {
-            float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers) v = Mathf.Round(v);
+            float v = Mathf.Clamp01(value);
             if (m_Value == v) return;
             m_Value = v;
             m_OnValueChanged.Invoke(v);
@@ -139,25 +115,15 @@ public class Slider : Selectable
 public class ScrollRect : UIBehaviour
 {
     [SerializeField] RectTransform m_Content;
-    [SerializeField] RectTransform m_Viewport;
     public RectTransform content { get => m_Content; set => m_Content = value; }
-    public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
 }
 
 public class InputField : Selectable
 {
     [Serializable] public class SubmitEvent : UnityEvent<string> { }
-    [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-    [SerializeField] protected string m_Text = "";
     [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
-    [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+    // The player's finished edit is onEndEdit.Invoke(text).
     public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
-    public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-    // A change notifies onValueChanged; the player's finished edit is onEndEdit.Invoke(text).
-    public string text { get => m_Text; set { value ??= ""; if (m_Text == value) return; m_Text = value; m_OnValueChanged.Invoke(value); } }
 }
 
-public class GraphicRaycaster : BaseRaycaster
-{
-    public override Camera eventCamera { get { var c = GetComponent<Canvas>(); return c == null || c.renderMode == RenderMode.ScreenSpaceOverlay ? null : c.worldCamera; } }
-}
+public class GraphicRaycaster : BaseRaycaster { }
