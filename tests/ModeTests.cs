@@ -454,9 +454,14 @@ public class ModeTests : GameTest
     }
 
     [Fact]
-    public void PhysicsLine_LineStopsAtAnObstacleAndShortLinesDoNotCount()
+    public void PhysicsLine_NoLineOverUi_LineStopsAtAnObstacle_ShortLinesDoNotCount()
     {
         Pencil();
+        // A press over a UI object draws nothing.
+        EventSystem.current.pointerOverGameObject = new GameObject("Button");
+        Stroke(-2, 2, 2, 2);
+        Assert.Null(GameObject.Find("Line"));
+        EventSystem.current.pointerOverGameObject = null;
         Obj<BoxCollider2D>("Wall", 1, 0);
         Stroke(-2, 0, -1, 0, -0.2f, 0, 0.6f, 0, 2, 0);   // the second segment would cross the wall
         var line = GameObject.Find("Line");

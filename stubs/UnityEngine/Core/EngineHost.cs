@@ -60,6 +60,7 @@ public static class EngineHost
     // ---- input, stand-in only: what is held now; Input reports it (and works out down/up) from the next frame ----
     public static void SetMousePosition(Vector2 screenPosition) => Input.s_MousePosition = new Vector3(screenPosition.x, screenPosition.y, 0);
     public static void SetMouseButton(int button, bool held) => Input.s_ButtonHeld[button] = held;
+    public static void SetKey(KeyCode key, bool held) { if (held) Input.s_KeysHeld.Add(key); else Input.s_KeysHeld.Remove(key); }
 
     // Stand-in only: puts a finger at a position: a new finger begins, a known one moves or stands (unless phase is given).
     public static void SetTouch(int fingerId, Vector2 position, TouchPhase? phase = null)

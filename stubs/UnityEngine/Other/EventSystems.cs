@@ -29,9 +29,11 @@ public class EventSystem : UIBehaviour
         get { s_Systems.RemoveAll(s => s == null); return s_Systems.Count > 0 ? s_Systems[0] : null; }
         set { if (s_Systems.Remove(value)) s_Systems.Insert(0, value); }
     }
-    // No input module here: nothing is selected, and no pointer is over a UI object.
-    public GameObject currentSelectedGameObject => null;
-    public bool IsPointerOverGameObject(int pointerId) => false;
+    // No input module raycasts the UI here: the host says what is selected and what the pointer is over.
+    public GameObject currentSelectedGameObject { get; private set; }
+    public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+    public GameObject pointerOverGameObject { get; set; }   // exists only in the stand-in, set by the host
+    public bool IsPointerOverGameObject(int pointerId) => pointerOverGameObject != null;
 
     void OnEnable() { if (!s_Systems.Contains(this)) s_Systems.Add(this); }
     void OnDisable() => s_Systems.Remove(this);
