@@ -33,6 +33,8 @@ public class BoxCollider : Collider
 
 public class Collision
 {
+    // Stand-in only: the host builds the collision it sends with SendMessage (collider: the other object's).
+    public Collision(Collider collider) { this.collider = collider; }
     public Collider collider { get; }
     public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null;
