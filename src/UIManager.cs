@@ -86,6 +86,9 @@ public class UIManager : MonoBehaviour {
 
     private void Start()
     {
+        StartCoroutine( GDPRWaitOpen( null ) );
+        LoginEventTrack();
+        InvokeRepeating( "CheckShowGDPRWarning", 1f, 1f );
     }
 
     private void OnSceneLoaded( Scene scene, LoadSceneMode mode )

@@ -15,16 +15,14 @@ public class AnalyticsTests : GameTest
         DateTime first = DateTime.Now.AddDays(-3);
         PlayerPrefs.SetString("FirstLoginDate", $"{first.Year}-{first.Month}-{first.Day}");
         UnityEngine.Object.Instantiate(Resources.Load("UI/UIRoot"));
-        EngineHost.Frame();
-        UIManager.Instance.LoginEventTrack();
-        EngineHost.Frame();
+        EngineHost.Run(0.1f);   // the root's Start waits for Facebook to track the login
         Assert.Empty(FB.LoggedEvents);
 
         new GameObject("Facebook").AddComponent<FacebookEventHelper>();
         EngineHost.Run(0.1f);
         GameData.SetLevelIndex(9);
         GameData.SetLevelIndex(12);
-        UIManager.Instance.LoginEventTrack();
+        UIManager.Instance.LoginEventTrack();   // d3_retained goes once
         EngineHost.Run(0.1f);
 
         Assert.True(FB.IsInitialized);

@@ -44,6 +44,7 @@ public class LaunchTests : GameTest
         Assert.Equal(0, GameManager.CurrentLevel.Index);
         Assert.Null(UIManager.Instance.GetOpenWindow<UILaunchLoading>(EUIName.LaunchLoading));
         Assert.Null(UIManager.Instance.GetOpenWindow<UIPreloading>(EUIName.Preloading));
+        Assert.Null(UIManager.Instance.GetOpenWindow<UIGDPR>(EUIName.GDPR));   // not an EU player
         Assert.NotNull(Object.FindObjectOfType<AdsManager>());
         Assert.NotNull(Object.FindObjectOfType<LevelDataManager>());
         Assert.NotNull(GameManager.Instance);
@@ -102,6 +103,68 @@ public class LaunchTests : GameTest
         EngineHost.Run(1.1f);
         Assert.True(ApplicationScene.GetGDPRFinish);
         Assert.True(GameData.GetGDPR_EUUser());
+    }
+
+    // An EU player's first launch: the consent window over the launch bar.
+    static UIGDPR AskedAtLaunch()
+    {
+        Launch("1050", gdpr: WJUtils.GDPRConsentStatus.NO_USER_CONSENT);
+        Assert.True(EngineHost.RunUntil(() => UIManager.Instance.GetOpenWindow<UIGDPR>(EUIName.GDPR) != null, 1));
+        Assert.True(UIManager.Instance.CheckTopWindow(EUIName.GDPR) && GameData.GetGDPR_Verify());
+        return UIManager.Instance.GetOpenWindow<UIGDPR>(EUIName.GDPR);
+    }
+
+    [Fact]
+    public void AnEuPlayerIsAskedAtLaunch_TimeStopsUntilAccepted()
+    {
+        var win = AskedAtLaunch();
+        Assert.True(W2.Shown(win, "Page0") && !W2.Shown(win, "Page1"));
+        Assert.Equal(0, Time.timeScale);
+        var bar = UIManager.Instance.GetOpenWindow<UILaunchLoading>(EUIName.LaunchLoading).m_Slider;
+        float filled = bar.value;
+        EngineHost.Run(5);
+        Assert.Equal(filled, bar.value);
+
+        W2.Click(win, "Page0/Btn_Next");
+        Assert.True(W2.Shown(win, "Page1") && !W2.Shown(win, "Page0"));
+        EngineHost.SetApplicationFocus(false);   // leaving the app while asked
+        Assert.Equal(4, (int)MagicTavern.Events.Last(e => e.Name == "gdpr").Properties["v1"]);
+        W2.Click(win, "Page1/Btn_Accept");
+        Assert.Equal(3, (int)MagicTavern.Events.Last(e => e.Name == "gdpr").Properties["v1"]);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(WJUtils.GDPRConsentStatus.PERSONALIZED, WJUtils.GDPRStatus);
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Level01", 4));
+        Assert.False(W2.IsOpen(EUIName.GDPR) || W2.IsOpen(EUIName.GDPRTips));
+        EngineHost.Run(1);
+        Assert.False(UIManager.Instance.Btn_GDPRWarning.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AnEuPlayerWhoRefusesAnalyticsGetsTheTip_ThenTheWarningButtonOutsideLevels()
+    {
+        var win = AskedAtLaunch();
+        W2.Click(win, "Page0/Btn_Next");
+        W2.Click(win, "Page1/Btn_Next");
+        W2.Click(win, "Page2/Toggle_Analytics");
+        W2.Click(win, "Page2/Btn_Accept");
+        W2.Click(win, "Page3/Btn_Next");
+        Assert.True(W2.IsOpen(EUIName.GDPRTips));
+
+        // The tip stays over the first level until it closes itself; no button while a level plays.
+        var button = UIManager.Instance.Btn_GDPRWarning.gameObject;
+        Assert.True(EngineHost.RunUntil(() => !W2.IsOpen(EUIName.GDPRTips), 6));
+        Assert.NotNull(Player.Window<UIGamePlay>(EUIName.GamePlay));
+        EngineHost.Run(1);
+        Assert.False(button.activeSelf);
+
+        UIManager.Instance.ReturnMainMenu();
+        var menu = Player.Wait<UIMainMenu>(EUIName.MainMenu);
+        EngineHost.Run(1);
+        Assert.True(button.activeSelf);
+        Player.Click(menu, "Btn_Start");
+        Player.Wait<UIGamePlay>(EUIName.GamePlay);
+        EngineHost.Run(1);
+        Assert.False(button.activeSelf);
     }
 
     [Fact]

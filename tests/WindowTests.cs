@@ -67,36 +67,6 @@ public class WindowTests : GameTest
     }
 
     [Fact]
-    public void Gdpr_AtLaunchAnEUPlayerIsAsked_TimeStopsUntilAccepted()
-    {
-        WJUtils.GDPRStatus = WJUtils.GDPRConsentStatus.NO_USER_CONSENT;
-        new GameObject("ApplicationScene").AddComponent<ApplicationScene>();
-        bool done = false;
-        UIManager.Instance.StartCoroutine(UIManager.Instance.GDPRWaitOpen(() => done = true));
-        var win = UIManager.Instance.GetOpenWindow<UIGDPR>(EUIName.GDPR);
-        Assert.True(W2.Shown(win, "Page0") && !W2.Shown(win, "Page1"));
-        Assert.True(GameData.GetGDPR_Verify());
-        Assert.Equal(0, Time.timeScale);
-
-        EngineHost.Run(1);
-        W2.Click(win, "Page0/Btn_Next");
-        Assert.True(W2.Shown(win, "Page1") && !W2.Shown(win, "Page0"));
-        EngineHost.SetApplicationFocus(false);   // leaving the app while asked
-        Assert.Equal(4, LastGdprCode());
-
-        W2.Click(win, "Page1/Btn_Accept");
-        Assert.True(done);
-        Assert.False(W2.IsOpen(EUIName.GDPR));
-        Assert.Equal(1, Time.timeScale);
-        Assert.Equal(3, LastGdprCode());
-        Assert.True(GameData.GetGDPR_ADS() && GameData.GetGDPR_Analytics());
-        Assert.Equal(WJUtils.GDPRConsentStatus.PERSONALIZED, WJUtils.GDPRStatus);
-        EngineHost.Frame();
-        Assert.False(W2.IsOpen(EUIName.GDPRTips));
-        Assert.False(UIManager.Instance.Btn_GDPRWarning.gameObject.activeSelf);
-    }
-
-    [Fact]
     public void Gdpr_RefusingAds_ConfirmPage_TipClosesItself_WarningButtonReopens()
     {
         GameData.SetGDPR_EUUser(1);

@@ -54,5 +54,6 @@ public class MonoBehaviour : Behaviour
 
     // Invoke runs on game time (paused by timeScale 0) even while the script is disabled.
     public void Invoke(string methodName, float time) => EngineCore.AddInvoke(this, methodName, time);
+    public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineCore.AddInvoke(this, methodName, time, repeatRate);
     public void CancelInvoke(string methodName) => EngineCore.CancelInvoke(this, methodName);
 }

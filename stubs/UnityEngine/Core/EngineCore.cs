@@ -13,7 +13,7 @@ internal static class EngineCore
     static readonly List<MonoBehaviour> s_Behaviours = new();        // in creation order
     static readonly List<MonoBehaviour> s_StartQueue = new();
     static readonly List<Coroutine> s_Coroutines = new();
-    static readonly List<(MonoBehaviour b, string name, double due)> s_Invokes = new List<(MonoBehaviour, string, double)>();
+    static readonly List<(MonoBehaviour b, string name, double due, float rate)> s_Invokes = new List<(MonoBehaviour, string, double, float)>();
     static readonly List<Object> s_DestroyQueue = new();
     static readonly List<(Object obj, double due)> s_DelayedDestroys = new List<(Object, double)>();
     internal static readonly List<AsyncOperation> s_PendingSceneLoads = new();
@@ -301,13 +301,14 @@ internal static class EngineCore
     }
 
     // ---------- Invoke ----------
-    internal static void AddInvoke(MonoBehaviour b, string name, float time) => s_Invokes.Add((b, name, Time.s_Time + Math.Max(0f, time)));
+    internal static void AddInvoke(MonoBehaviour b, string name, float time, float rate = 0f) => s_Invokes.Add((b, name, Time.s_Time + Math.Max(0f, time), rate));
     internal static void CancelInvoke(MonoBehaviour b, string name) => s_Invokes.RemoveAll(e => ReferenceEquals(e.b, b) && (name == null || e.name == name));
     static void RunInvokes()
     {
         foreach (var e in s_Invokes.ToArray())
         {
             if (!Due(e.due) || !s_Invokes.Remove(e) || e.b.m_Destroyed) continue;
+            if (e.rate > 0f) s_Invokes.Add((e.b, e.name, e.due + e.rate, e.rate));   // InvokeRepeating: due again after rate
             CallMethod(e.b, e.name, null, out bool found);
             if (!found) Debug.LogError($"Trying to Invoke method: {e.b.GetType().Name}.{e.name} couldn't be called.");
         }
