@@ -384,7 +384,7 @@ public partial class AdsManager : MonoBehaviour
             }
             else
             {
-                MagicTavernHelper.TrackADS(EAdsType.native.ToString(), (int)EActionType.Fail, (int)m_NativeType, MagicTavernHelper.ADS_FAILED.NotReady);
+                MagicTavernHelper.TrackADS(EAdsType.native.ToString(), (int)EActionType.Fail, (int)type, MagicTavernHelper.ADS_FAILED.NotReady);
                 UnityEngine.Debug.Log("Native is not ready");
             }
         }
@@ -464,7 +464,7 @@ public partial class AdsManager : MonoBehaviour
             }
             else
             {
-                MagicTavernHelper.TrackADS(EAdsType.showCross.ToString(), (int)EActionType.Fail, (int)m_CrossType, MagicTavernHelper.ADS_FAILED.NotReady);
+                MagicTavernHelper.TrackADS(EAdsType.showCross.ToString(), (int)EActionType.Fail, (int)type, MagicTavernHelper.ADS_FAILED.NotReady);
                 UnityEngine.Debug.Log("Cross is not ready");
             }
         }

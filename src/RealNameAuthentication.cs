@@ -155,6 +155,7 @@ public class RealNameAuthentication : MonoBehaviour
     void GetReward()
     {
         MagicTavernHelper.Track("certification", 2);
+        GameData.SetCoin(RewardNum);
         // The flag is saved before Destroy so that IsShow returns false on every later start.
         GameTool.SetConfig(IsGetReward, 1);
         Destroy(gameObject);

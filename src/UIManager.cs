@@ -382,7 +382,7 @@ public class UIManager : MonoBehaviour {
             File.WriteAllBytes( savePath, shareIcon.EncodeToPNG() );
             Resources.UnloadAsset( shareIcon );
         }
-        NCUtils.ShareMore(string.Format(LocalizationSetting.Instance.GetString("1005"), 0), "market://details?id=com.example.puzzlegame", savePath);
+        NCUtils.ShareMore(string.Format(LocalizationSetting.Instance.GetString("1005"), GameData.GetLevelIndex()), "market://details?id=com.example.puzzlegame", savePath);
 #endif
     }
 }

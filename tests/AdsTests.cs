@@ -133,10 +133,10 @@ public class AdsTests : GameTest
         AdsManager.ShowNative(ENativeType.GameOver, null, null, null, null);   // no view: nothing
         Assert.Equal(new[] { "native,3,2,1", "showCross,3,3,1" }, Ads());
 
-        CrossPromoView.Init();
-        AdsManager.ShowCross(ECrossType.SkinUnlock, null, null, null, null);
-        var last = MagicTavern.Events.Last().Properties;
-        Assert.Equal("showCross,3,2", $"{last["v1"]},{last["v2"]},{last["v4"]}"); // not ready
+        CrossPromoView.Init();   // a view that is not ready: the failure names the placement asked for
+        AdsManager.ShowCross(ECrossType.NetWarning, null, null, null, null);
+        AdsManager.ShowNative(ENativeType.MainMenu, null, null, null, null);
+        Assert.Equal(new[] { "showCross,3,3,2", "native,3,2,2" }, Ads().Skip(2));
     }
 
     [Fact]

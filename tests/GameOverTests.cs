@@ -163,7 +163,7 @@ public class GameOverTests : GameTest
         Player.Click(over, "Root_Win/Btn_Rate");
         Assert.Equal("market://details?id=com.example.puzzleapp", EngineHost.lastOpenedURL);
         Player.Click(over, "Root_Win/Btn_Share");
-        Assert.Equal("I've solved 0 levels in this brain puzzle game. Can you beat me?", NCUtils.Shared.Single().Text);
+        Assert.Equal("I've solved 1 levels in this brain puzzle game. Can you beat me?", NCUtils.Shared.Single().Text);
 
         Player.Click(over, "Btn_Main");
         Player.Wait<UIMainMenu>(EUIName.MainMenu);

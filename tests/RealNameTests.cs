@@ -1,23 +1,19 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class RealNameTests : GameTest
 {
-    // The popup as a scene holds it: its button, reward label and the two state objects; Start runs on the next frame.
+    // The popup on the main menu of a player who has played before, the menu opened anew; Start runs on the next frame.
     static RealNameAuthentication Popup()
     {
-        var go = new GameObject("RealName");
-        var popup = go.AddComponent<RealNameAuthentication>();
-        popup.Button = go.AddComponent<Button>();
-        popup.RewardText = new GameObject("Reward").AddComponent<Text>();
-        popup.getReward = new GameObject("GetReward");
-        popup.tips = new GameObject("Tips");
-        foreach (var child in new[] { popup.RewardText.gameObject, popup.getReward, popup.tips }) child.transform.SetParent(go.transform);
+        PlayerPrefs.SetInt("_FirstPlay_", 1);
+        var ui = UIManager.Instance != null ? UIManager.Instance : WindowManagerTests.Root();
+        ui.CloseWindow<UIMainMenu>(EUIName.MainMenu);
+        ui.OpenWindow<UIMainMenu>(EUIName.MainMenu);
         EngineHost.Frame();
-        return popup;
+        return ui.GetOpenWindow<UIMainMenu>(EUIName.MainMenu).GetComponentInChildren<RealNameAuthentication>();
     }
 
     [Fact]
@@ -37,8 +33,7 @@ public class RealNameTests : GameTest
         Assert.False(popup.getReward.activeSelf);
         Assert.Equal(new[] { "0", "1" }, Tracked.Of("certification"));
 
-        UnityEngine.Object.Destroy(popup.gameObject);  // the next start, the same day
-        var next = Popup();
+        var next = Popup();   // the next start, the same day
         Assert.True(next != null && next.tips.activeSelf && !next.getReward.activeSelf);
         WJUtils.realNameAuthenticationSuceess();
         Assert.Equal(2, WJUtils.MessageBoxes.Count);   // only the live popup answers
@@ -57,8 +52,10 @@ public class RealNameTests : GameTest
 
         Assert.True(popup == null);
         Assert.Equal(new[] { "2" }, Tracked.Of("certification"));
+        Assert.Equal(500, GameData.GetCoin());
         var again = Popup();
         EngineHost.Frame();
         Assert.True(again == null);
+        Assert.Equal(500, GameData.GetCoin());
     }
 }

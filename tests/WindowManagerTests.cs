@@ -88,12 +88,13 @@ public class WindowManagerTests : GameTest
         try
         {
             string png = dir + "/_ShareIcon.png";
+            GameData.SetLevelIndex(3);   // three levels cleared
             UIManager.GameShare();
             Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(png).Take(4));
             var share = Assert.Single(NCUtils.Shared);
             Assert.Equal(png, share.ImagePath);
             Assert.Equal("market://details?id=com.example.puzzlegame", share.Url);
-            Assert.StartsWith("I've solved 0 levels", share.Text);
+            Assert.StartsWith("I've solved 3 levels", share.Text);
 
             File.WriteAllBytes(png, new byte[] { 1 });
             UIManager.GameShare();

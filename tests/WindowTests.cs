@@ -69,8 +69,10 @@ public class WindowTests : GameTest
     [Fact]
     public void Gdpr_RefusingAds_ConfirmPage_TipClosesItself_WarningButtonReopens()
     {
+        W2.Root();
+        EngineHost.Frame();   // the root's own consent wait has passed a player outside the EU
         GameData.SetGDPR_EUUser(1);
-        W2.Root().OpenGDPRWin(0);
+        UIManager.Instance.OpenGDPRWin(0);
         var win = UIManager.Instance.GetOpenWindow<UIGDPR>(EUIName.GDPR);
         W2.Click(win, "Page0/Btn_Next");
         W2.Click(win, "Page1/Btn_Next");
