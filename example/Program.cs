@@ -45,7 +45,7 @@ public static class Program
     // Plays the stages of the level on screen until the game-over window opens.
     static void PlayLevel()
     {
-        Run(0.1f);
+        Run(0.2f);   // the stage's opening sound, then its puzzle
         var play = Open<UIGamePlay>(EUIName.GamePlay);
         Print("level: " + play.Label_Level.text + " | tip: " + play.Label_Tips.text);
         while (Open<UIGameOver>(EUIName.GameOver) == null && Time.time < 50)

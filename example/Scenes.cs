@@ -8,9 +8,9 @@ using UnityEngine;
 /// <summary>
 /// Registers a builder for "ApplicationScene" and one for each level scene named in the
 /// "Level Setting" asset. A level scene holds a camera and a GameManager whose stages are dialogue
-/// trees: a ModePlayNode starts the stage's mode, and its result key leads to GameOver win or lose.
-/// Stage 0 runs the level's own mode where the builder has one for it (else the hold-buttons mode),
-/// stage 1 the hold-buttons mode.
+/// trees: a short PlayAudio opens the stage, then a ModePlayNode starts the stage's mode, and its
+/// result key leads to GameOver win or lose. Stage 0 runs the level's own mode (link lines or hold
+/// buttons), stage 1 the hold-buttons mode.
 /// </summary>
 public static class Scenes
 {
@@ -56,7 +56,7 @@ public static class Scenes
         manager.SetActive(true);
     }
 
-    // One stage: the mode's objects under "Stage<i>", and its tree: the mode, then win or lose.
+    // One stage: the mode's objects under "Stage<i>", and its tree: a sound, the mode, then win or lose.
     static DialogueTreeController Stage(Transform parent, int index, ELevelMode mode, bool last)
     {
         var ctl = new GameObject("Stage" + index).AddComponent<DialogueTreeController>();
@@ -66,12 +66,15 @@ public static class Scenes
         switch (mode)
         {
             case ELevelMode.LinkLine: target = LinkLine(ctl.transform, out winKey); break;
-            case ELevelMode.Collision: target = Collision(ctl.transform, out winKey); break;
             default: target = MultiTouch(ctl.transform, out winKey); break;
         }
 
         var tree = ctl.graph;
+        // The puzzle begins once the level screen has started, as after a scene's opening.
+        var intro = tree.AddNode<ActionNode>();
+        intro.action = new PlayAudio { audioKey = "MC_think", delay = 0.1f };
         var play = tree.AddNode<ModePlayNode>();
+        tree.ConnectNodes(intro, play);
         play.targetMode = target;
         play.levelModeOver = last;
         // Branch 0 is the winning key; branch 1 the catch-all "" (or "fail" when "" already wins).
@@ -133,24 +136,6 @@ public static class Scenes
         unit.transform.localPosition = new Vector3(x, 2 - i * 4, 0);
         unit.AddComponent<BoxCollider2D>();
         return unit.AddComponent<GModeLinkLineUnit>();
-    }
-
-    // A ball that must hit the goal within 10 s: the hit ("hit") wins, the timeout ("timeout") loses.
-    static GModeBase Collision(Transform stage, out string winKey)
-    {
-        var go = Inactive("Collision", stage);
-        go.AddComponent<BoxCollider2D>();
-        var ball = new GameObject("Ball");
-        ball.transform.SetParent(go.transform, false);
-        ball.AddComponent<Rigidbody2D>();
-        ball.AddComponent<BoxCollider2D>();
-        var mode = go.AddComponent<GModeCollision>();
-        mode.collisionTargets = new[] { new GModeCollision.CollisionObject { target = ball, key = "hit" } };
-        mode.timeToEnd = 10;
-        mode.timeEndKey = "timeout";
-        go.SetActive(true);
-        winKey = "hit";
-        return mode;
     }
 
     static GameObject Inactive(string name, Transform parent)

@@ -119,8 +119,8 @@ public class GameOverTests : GameTest
         Player.ClickWithVideo(over, "Root_Lose/Btn_Hint", rewarded: true);
         var play = Player.Wait<UIGamePlay>(EUIName.GamePlay);
         Assert.Equal("Level01", SceneManager.GetActiveScene().name);
-        // The hint replay: the stage starts with the hint showing, without the hint and skip buttons.
-        Player.Finish();
+        // The hint replay: the first stage's puzzle begins with the hint showing, without the hint and skip buttons.
+        EngineHost.Run(0.2f);
         Assert.True(GameManager.Instance.HintRoot.activeSelf);
         Assert.False(play.Btn_Hint.gameObject.activeSelf || play.Btn_Skip.gameObject.activeSelf);
 

@@ -42,6 +42,7 @@ static class Player
     // The running stage's mode finishes with this result key: "" wins, "fail" loses in the example's stages.
     public static void Finish(string key = "")
     {
+        Assert.True(EngineHost.RunUntil(() => Object.FindObjectsOfType<GModeBase>().Any(m => m.enabled), 1));   // past the stage's opening
         Object.FindObjectsOfType<GModeBase>().Single(m => m.enabled).End(key);
         EngineHost.Frame();
     }
@@ -77,9 +78,14 @@ public class GamePlayTests : GameTest
         Assert.True(play.Root_LevelPoint.GetChild(0).GetChild(0).gameObject.activeSelf);
         Assert.False(play.Root_LevelPoint.GetChild(1).GetChild(0).gameObject.activeSelf);
         Assert.Equal("Level 1", play.Label_Level.text);
-        Assert.Equal("Rub it away to find the truth!", play.Label_Tips.text);
-        Assert.Equal("tips_icon_0", play.Im_Tips.sprite.name);
+        Assert.Equal("Hold all the buttons at once!", play.Label_Tips.text);
+        Assert.Equal("tips_icon_4", play.Im_Tips.sprite.name);
         Assert.Equal(1, Player.Count(LionEvent.Name.LevelStart));
+        // The first stage's puzzle begins after its opening: its tips and buttons show.
+        Assert.False(play.Label_Tips.transform.parent.gameObject.activeSelf);
+        EngineHost.Run(0.2f);
+        Assert.True(play.Label_Tips.transform.parent.gameObject.activeSelf);
+        Assert.True(play.Btn_Hint.gameObject.activeSelf && play.Btn_Skip.gameObject.activeSelf && play.Btn_Replay.gameObject.activeSelf);
 
         // Stage 0 won: stage 1 starts, its dot lights and its tips and buttons show; nothing saved yet.
         Player.Finish();
