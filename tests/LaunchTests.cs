@@ -128,9 +128,9 @@ public class LaunchTests : GameTest
         W2.Click(win, "Page0/Btn_Next");
         Assert.True(W2.Shown(win, "Page1") && !W2.Shown(win, "Page0"));
         EngineHost.SetApplicationFocus(false);   // leaving the app while asked
-        Assert.Equal(4, (int)MagicTavern.Events.Last(e => e.Name == "gdpr").Properties["v1"]);
+        Assert.Equal(4, WindowTests.LastGdprCode());
         W2.Click(win, "Page1/Btn_Accept");
-        Assert.Equal(3, (int)MagicTavern.Events.Last(e => e.Name == "gdpr").Properties["v1"]);
+        Assert.Equal(3, WindowTests.LastGdprCode());
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(WJUtils.GDPRConsentStatus.PERSONALIZED, WJUtils.GDPRStatus);
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Level01", 4));

@@ -30,7 +30,7 @@ static class W2
 // Jobs 9, 10, 12, 13 and 14: settings, GDPR, the small windows, the bubbles and the player info bar.
 public class WindowTests : GameTest
 {
-    static int LastGdprCode() => (int)MagicTavern.Events.Last(e => e.Name == "gdpr").Properties["v1"];
+    internal static int LastGdprCode() => (int)MagicTavern.Events.Last(e => e.Name == "gdpr").Properties["v1"];
 
     [Fact]
     public void Setting_SwitchesRestorePrivacyAndBackToMenu()
