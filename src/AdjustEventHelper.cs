@@ -13,7 +13,11 @@ class AdjustEventHelper
     /// </summary>
     public static void Init(string iOSAppToken, string googlePlayAppToken)
     {
-        string appToken = "";
+#if UNITY_IOS
+        string appToken = iOSAppToken;
+#else
+        string appToken = googlePlayAppToken;
+#endif
         // Added before start, so the device UID accompanies sessions from the first one on.
         Adjust.addSessionCallbackParameter("oasis_uid", WJUtils.GetDeviceUID());
         var environment = AdjustEnvironment.Production;

@@ -332,11 +332,13 @@ public partial class AdsManager : MonoBehaviour
             MagicTavernHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Fail, (int)m_RewardVideoType, MagicTavernHelper.ADS_FAILED.UserCancel);
         }
         FacebookEventHelper.TrackRewardedVideoEnd(m_RewardVideoType.ToString(), MagicTavernHelper.RenveVanHelperLevel(EAdsType.rewardedVideo.ToString()));
-        // Cleared after one call, so each handler fires at most once per request.
+        // Cleared before its one call, so each handler fires at most once per request and may
+        // request the next ad.
         if (RewardCloseHandle != null)
         {
-            RewardCloseHandle(isGet);
+            Action<bool> closeHandle = RewardCloseHandle;
             RewardCloseHandle = null;
+            closeHandle(isGet);
         }
         UnityEngine.Debug.Log($"<color=red>{"激励视频播放完毕"}</color>");
     }

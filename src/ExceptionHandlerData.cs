@@ -63,7 +63,7 @@ public class ExceptionHandlerData
         data.osVersion = UnityEngine.SystemInfo.operatingSystem;
         data.localTime = string.Format("{0:yyyy-MM-dd HH:mm:ss}", DateTime.Now);
 
-        var now = DateTime.Now.ToUniversalTime();
+        var now = DateTime.Now;
         var offset = TimeZone.CurrentTimeZone.GetUtcOffset(now);
         // The offset is formatted as a TimeSpan, left-aligned in 30 characters with trailing
         // spaces. +8 h: "08:00:00" becomes "GMT+08:00"; -5 h gives "GMT-05:00"; zero gives

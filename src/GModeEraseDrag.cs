@@ -70,7 +70,7 @@ public class GModeEraseDrag : GModeEraseBase
                         CheckScreenPoint(points[i]);
                     }
                     lastPos = curPos;
-                    if(points.Length > 2)
+                    if(points.Length > 1)
                     {
                         penultPos = points[points.Length - 2];
                     }
@@ -122,7 +122,7 @@ public class GModeEraseDrag : GModeEraseBase
         array[0] = mid;
         for (int i = 1; i < array.Length; i++)
         {
-            float newT = t * (i + 1);
+            float newT = t * i;
             array[i] = (1 - newT) * (1 - newT) * mid + 2 * newT * (1 - newT) * start + newT * newT * end;
         }
         array[array.Length - 1] = end;

@@ -79,9 +79,10 @@ public class GModeMaskShow : GModeBase, IDragHandler, IBeginDragHandler, IEndDra
         }
 
         // Strictly greater than m_CheckTime, so with the default 1 a point needs just over one
-        // second of overlap in total; the time is not reset when the mask moves off.
+        // second of overlap in total; the time is not reset when the mask moves off. A point that
+        // passes it while a reveal runs waits for that reveal to end.
         showList = m_TargetPoints.Where(x => Dic_Point.ContainsKey(x) && Dic_Point[x] > m_CheckTime).ToList();
-        if (showList.Count > 0)
+        if (showList.Count > 0 && !b_IsLock)
         {
             b_IsDrag = false;
             b_IsLock = true;

@@ -132,11 +132,11 @@ public class SpineAutoAttach : MonoBehaviour
             List_LastSlots.Remove(slot);
         }
         // Slots that the previous skin or default set used but this atlas did not touch get the
-        // filler region, so old art does not remain visible.
+        // filler region, so old art does not remain visible; a slot showing nothing stays empty.
         if(List_LastSlots.Count > 0)
         {
             List_LastSlots.ForEach(x => {
-                x.Attachment = x.Attachment.GetRemappedClone(blockRegion, true, true, scale);
+                x.Attachment = x.Attachment?.GetRemappedClone(blockRegion, true, true, scale);
             });
             List_ColorSlots.AddRange(List_LastSlots);
             List_LastSlots.Clear();

@@ -52,6 +52,12 @@ public class UIBranchChoice : MonoBehaviour
 		{
 			onOver += () => { Instance.Root_DialogNormal.gameObject.SetActive(false); };
 		}
+		// An earlier dialog still typing or waiting stops here, so its text and hide no longer
+		// reach the new one.
+		if (Instance.Co_ShowDialog != null)
+		{
+			Instance.StopCoroutine(Instance.Co_ShowDialog);
+		}
 		Instance.Co_ShowDialog = Instance.StartCoroutine(Instance.ShowText(dialog, Instance.Label_DialogNormal, overDelay, onOver));
 	}
 

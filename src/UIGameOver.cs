@@ -227,14 +227,17 @@ public class UIGameOver : UIWindowBase {
     IEnumerator DelayToReplay()
     {
         // Ten-second countdown. The fill drops from 1 to 0, and the label rounds up, so 9.3 shows
-        // 10.
+        // 10. It holds while a skip or hint video plays.
         float time = 10;
 
         yield return new WaitWhile(() =>
         {
             Im_CountDown.fillAmount = time / 10;
             Label_CountDown.text = "" + Mathf.CeilToInt(time);
-            time -= Time.deltaTime;
+            if (!b_PauseCountDown)
+            {
+                time -= Time.deltaTime;
+            }
             return time > 0;
         });
 
@@ -294,6 +297,8 @@ public class UIGameOver : UIWindowBase {
     {
         if (AdsManager.ShowRewardAds(AdsManager.ERewardVideoType.GameOverSkip, null, success =>
         {
+            // A video closed without its reward lets the countdown run on.
+            b_PauseCountDown = success;
             if (success)
             {
                 // The level index is advanced first, so null loads the level after the skipped
@@ -307,7 +312,6 @@ public class UIGameOver : UIWindowBase {
             }
         }) == true)
         {
-            // b_PauseCountDown is read only by LightAnime; the replay countdown does not check it.
             b_PauseCountDown = true;
         }
 
@@ -319,6 +323,7 @@ public class UIGameOver : UIWindowBase {
     {
         if (AdsManager.ShowRewardAds(AdsManager.ERewardVideoType.GameOverHint, null, success =>
         {
+            b_PauseCountDown = success;
             if (success)
             {
                 UIGamePlay.GameLevelStartType = MagicTavernHelper.LevelStartType.GameOverHintReplay;

@@ -102,6 +102,12 @@ public class AdsTests : GameTest
         Assert.Equal(new[] { "rv_start", "rv_click", "rv_reward_received", "rv_end", "rv_start", "rv_end" },
             FB.LoggedEvents.Select(e => e.Name));
         Assert.Equal("GameOverMoreCoin", FB.LoggedEvents[2].Parameters["placement"]);
+
+        // A close handler that asks for the next video hears that one's close too.
+        AdsManager.ShowRewardAds(ERewardVideoType.GamePlayHint, null, ok => AdsManager.ShowRewardAds(ERewardVideoType.GamePlaySkip, null, got.Add));
+        WJUtils.CloseAd();
+        WJUtils.CloseAd();
+        Assert.Equal(new[] { true, false, false }, got);
     }
 
     [Fact]

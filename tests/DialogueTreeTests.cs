@@ -116,7 +116,7 @@ public class DialogueTreeTests : GameTest
 
     // ---- JOBS.md 5: the nodes ----
     [Fact]
-    public void ModePlay_KeyPicksItsBranch_EmptyKeyTheFirst_UnknownKeyTheEmptyCatchAll()
+    public void ModePlay_KeyPicksItsBranch_EmptyKeyTheFirst_UnknownKeyTheEmptyCatchAllOrTheFirst()
     {
         var mode = Mode("b", "zzz"); // its time-out (3 s) reports the empty key
         var ctl = Stage("Stage");
@@ -146,6 +146,13 @@ public class DialogueTreeTests : GameTest
         EngineHost.Run(3.1f);
         Assert.Same(ends[0], ctl.graph.currentNode);
         Assert.Equal(3, modeOver);
+
+        // With no empty entry, an unknown key takes the first branch too.
+        Set(play, "{\"branchChoices\":[\"a\",\"b\",\"c\"]}");
+        ctl.StopDialogue();
+        ctl.StartDialogue();
+        Hit(mode, 1);
+        Assert.Same(ends[0], ctl.graph.currentNode);
     }
 
     [Fact]
@@ -165,6 +172,9 @@ public class DialogueTreeTests : GameTest
         Hit(m1, 0);
         Assert.Same(win, ctl.graph.currentNode);
         Assert.Equal(new[] { true }, results);
+        Hit(m0, 0);   // the other mode finishing later changes nothing
+        Assert.Same(win, ctl.graph.currentNode);
+        Assert.True(ctl.isRunning);
     }
 
     [Fact]
@@ -287,6 +297,14 @@ public class DialogueTreeTests : GameTest
         EngineHost.Run(0.5f); // 0.8 s into the sequence: "a" (0.5 s) is over
         Assert.Equal("b", Current());
         Assert.Equal(1f, spine.skeleton.ScaleX);
+
+        // Stopped while "b" plays, the next run starts over from "a".
+        ctl.StopDialogue();
+        ctl.StartDialogue();
+        EngineHost.Run(1.3f);
+        Assert.Equal("a", Current());
+        EngineHost.Run(0.5f);
+        Assert.Equal("b", Current());
         Assert.True(ctl.isRunning);
         EngineHost.Run(0.9f); // "b" (1 s) is over
         Assert.False(ctl.isRunning);

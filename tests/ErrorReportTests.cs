@@ -47,6 +47,9 @@ public class ErrorReportTests : GameTest
         Task.Run(() => { try { Serve(listener, posts); } catch (Exception) { } });
         IWebProxy saved = HttpClient.DefaultProxy;
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+        string savedZone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Asia/Shanghai");   // a device at UTC+8
+        TimeZoneInfo.ClearCachedData();
         try
         {
             new GameObject("ApplicationScene").AddComponent<ExceptionHandler>();
@@ -65,8 +68,9 @@ public class ErrorReportTests : GameTest
             foreach (var (p, type, message) in new[] { (sent[0], "0", "level failed to load"), (sent[1], "4", "InvalidOperationException: boom") })
             {
                 JsonElement record = JsonDocument.Parse(p[2]).RootElement;
-                Assert.Equal((type, message, "crash", WJUtils.GetDeviceUID()),
-                    (record.GetProperty("v1").GetString(), record.GetProperty("v2").GetString(), record.GetProperty("logType").GetString(), record.GetProperty("udid").GetString()));
+                Assert.Equal((type, message, "crash", WJUtils.GetDeviceUID(), "GMT+08:00"),
+                    (record.GetProperty("v1").GetString(), record.GetProperty("v2").GetString(), record.GetProperty("logType").GetString(), record.GetProperty("udid").GetString(),
+                    record.GetProperty("localTimeZone").GetString().TrimEnd()));
                 string md5 = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(p[2] + "com.example.girlgenius.nearme.gamecenter"))).ToLowerInvariant();
                 Assert.Equal(md5, p[1]);
             }
@@ -74,6 +78,8 @@ public class ErrorReportTests : GameTest
         finally
         {
             HttpClient.DefaultProxy = saved;
+            Environment.SetEnvironmentVariable("TZ", savedZone);
+            TimeZoneInfo.ClearCachedData();
             listener.Stop();
         }
     }

@@ -130,8 +130,15 @@ public class GameOverTests : GameTest
         over = Player.Window<UIGameOver>(EUIName.GameOver);
         Assert.True(over.Btn_Skip.gameObject.activeSelf);
         Assert.False(over.Btn_Hint.gameObject.activeSelf || over.HintLightTrans.parent.gameObject.activeSelf);
-        Player.ClickWithVideo(over, "Root_Lose/Btn_Skip", rewarded: false);
-        EngineHost.Run(0.5f);
+        // The countdown holds while the video plays, and runs on once it closes unrewarded.
+        WJUtils.RewardVideoReady = WJUtils.KeepAdOpen = true;
+        Player.Click(over, "Root_Lose/Btn_Skip");
+        EngineHost.Run(11);
+        Assert.Equal("10", over.Label_CountDown.text);
+        WJUtils.CloseAd();
+        WJUtils.KeepAdOpen = false;
+        EngineHost.Run(1.1f);
+        Assert.Equal("9", over.Label_CountDown.text);
         Assert.Equal(0, GameData.GetLevelIndex());
         Player.ClickWithVideo(over, "Root_Lose/Btn_Skip", rewarded: true);
         Assert.Equal(1, GameData.GetLevelIndex());

@@ -25,6 +25,7 @@ public class LaunchTests : GameTest
         Launch("1051", gdpr: WJUtils.GDPRConsentStatus.PERSONALIZED);
 
         Assert.Equal("com.example.puzzlegame", WJUtils.StartedAppId);
+        Assert.NotNull(Object.FindObjectOfType<com.adjust.sdk.Adjust>());   // started with the platform's app token
         Assert.Equal(GameData.GameModeType.Mode_B, GameData.ABGameType);
         Assert.True(ApplicationScene.GetGDPRFinish);
         Assert.False(GameData.GetGDPR_EUUser());

@@ -138,7 +138,14 @@ public class ModeTests : GameTest
         mode.finishRate = 0.35f;
         Play(mode, "");
 
+        // Sampled at every step of the curve: with three steps, the one nearest the start leaves no gap.
+        mode.radius = 50;
+        Stroke(-0.45f, 0, 0.45f, 0);
+        Assert.Equal(0f, layer.sprite.texture.GetPixel(10, 24).a);
+        Assert.Equal(-1, Branch);
+
         // One frame's swipe across the middle is sampled along its curve, not only at its ends.
+        mode.radius = 12;
         Stroke(-0.45f, 0, 0.45f, 0);
         Assert.Equal(0, Branch);
         Assert.Equal(0f, layer.sprite.texture.GetPixel(20, 20).a);
@@ -427,6 +434,33 @@ public class ModeTests : GameTest
         Assert.True(mode.m_CheckObj.activeSelf);
         Assert.Equal(3f, mask.transform.position.x, 1);
         Assert.Equal(0f, mask.transform.position.y, 1);
+    }
+
+    [Fact]
+    public void MaskShow_ATargetDueWhileARevealRunsWaitsForItsEnd()
+    {
+        var mask = Obj<BoxCollider2D>("Mask", -2, 0);
+        var mode = mask.gameObject.AddComponent<GModeMaskShow>();
+        mode.m_MaskCollider = mask;
+        mode.m_TargetPoints = new List<Transform> { Obj<Transform>("A"), Obj<Transform>("B", 0.3f, 0) };
+        mode.m_CheckObj = Obj<Transform>("Found").gameObject;
+        mode.m_CheckObj.SetActive(false);
+        Play(mode, "");
+
+        Down(-2, 0);
+        Move(-1.95f, 0);
+        Move(-0.25f, 0);   // over A alone
+        EngineHost.Run(0.6f);
+        Move(0.05f, 0);    // over both
+        EngineHost.Run(0.5f);
+        Up();
+        Assert.True(mode.m_CheckObj.activeSelf);   // A shows; B passes its second during that
+        EngineHost.Run(1f);
+        Assert.Equal(-1, Branch);
+        EngineHost.Run(0.9f);                       // A's show is over: B's begins
+        Assert.Equal(0, Branch);
+        Assert.True(mode.m_CheckObj.activeSelf);
+        Assert.InRange(mask.transform.position.x, 0.2f, 0.3f);   // the mask went on to B
     }
 
     // ---- draw physics lines ----

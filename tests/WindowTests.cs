@@ -231,14 +231,19 @@ public class WindowTests : GameTest
     }
 
     [Fact]
-    public void Bubbles_DialogWithADelayHidesItselfThenGoesOn()
+    public void Bubbles_DialogWithADelayHidesItselfThenGoesOn_ARestartedOneStandsAlone()
     {
         var ctl = new GameObject("Stage").AddComponent<DialogueTreeController>();
         ctl.graph.AddNode<ActionNode>().action = new Dialog { dialogText = Say("Go"), overDelay = 1 };
         ctl.StartDialogue();
         EngineHost.Run(0.5f);
         Assert.True(UIBranchChoice.Instance.Root_DialogNormal.activeSelf && ctl.isRunning);
+        // The stage starts over while the bubble waits: the earlier bubble's hide no longer applies.
+        ctl.StopDialogue();
+        ctl.StartDialogue();
         EngineHost.Run(0.7f);
+        Assert.True(UIBranchChoice.Instance.Root_DialogNormal.activeSelf && ctl.isRunning);
+        EngineHost.Run(0.5f);
         Assert.False(UIBranchChoice.Instance.Root_DialogNormal.activeSelf);
         Assert.False(ctl.isRunning);
     }

@@ -55,16 +55,21 @@ namespace NodeCanvas.Custom
                     }
                 }
                 // When no entry equals the key, the first entry left empty acts as the catch-all
-                // branch.
+                // branch; with none, the key takes the first connection, as an empty key does.
                 if (!found)
                 {
                     for (int i = 0; i < branchChoices.Count; i++)
                     {
                         if (string.IsNullOrEmpty(branchChoices[i]))
                         {
+                            found = true;
                             DLGTree.Continue(i);
                             break;
                         }
+                    }
+                    if (!found)
+                    {
+                        DLGTree.Continue(0);
                     }
                 }
             }

@@ -38,6 +38,11 @@ namespace NodeCanvas.Custom
 
         private void OnStatementFinish(string key)
         {
+            // The first mode to finish decides; the others finishing later change nothing.
+            if (status != Status.Running)
+            {
+                return;
+            }
             status = Status.Success;
             int branchIndex = 0;
             // TryParse leaves branchIndex at 0 when the key does not parse.

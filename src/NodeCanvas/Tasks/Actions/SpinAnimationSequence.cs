@@ -41,8 +41,9 @@ namespace NodeCanvas.Tasks.Actions
         }
         protected override void OnExecute()
         {
-            // Each run restarts from the first clip.
+            // Each run restarts from the first clip, even after a run interrupted mid-clip.
             index = 0;
+            isPlaying = false;
         }
 
         /// <summary>
