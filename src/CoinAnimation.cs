@@ -27,8 +27,8 @@ public class CoinAnimation : MonoBehaviour
         yield return new WaitWhile( () =>
         {
             transform.localPosition = Vector3.Lerp( start, end, time / Duration );
-            // Each frame adds the fixed step, not real time: 0.5 / 0.02 = 25 frames.
-            time += Time.fixedDeltaTime;
+            // Each frame adds its own unscaled time, so the flight lasts Duration seconds.
+            time += Time.unscaledDeltaTime;
             return time < Duration;
         } );
         if( OnEnd != null ) {

@@ -24,11 +24,10 @@ public class ExpAnimation : MonoBehaviour {
 	IEnumerator _Motion(Vector3 start, Vector3 end) {
 		float time = 0;
 
-		// Each rendered frame adds fixedDeltaTime, so the real duration follows the frame rate,
-		// not Duration seconds.
+		// Each rendered frame adds its own unscaled time, so the flight lasts Duration seconds.
 		yield return new WaitWhile(() => {
 			transform.localPosition = Vector3.Lerp(start, end, time / Duration);
-			time += Time.fixedDeltaTime;
+			time += Time.unscaledDeltaTime;
 			return time < Duration;
 		});
 

@@ -93,6 +93,7 @@ public class GModeLinkPointUnit : MonoBehaviour, IBeginDragHandler, IDragHandler
                 if (units[i] != this)
                 {
                     units[i].isStart = false;
+                    units[i].GetComponent<SpriteRenderer>().sprite = units[i].spriteDefault;
                     units[i].GetComponent<SpriteRenderer>().color = Color.white;
                 }
             }

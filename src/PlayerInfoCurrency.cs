@@ -58,9 +58,9 @@ public class PlayerInfoCurrency : MonoBehaviour
                 Instantiate(Obj_Anime, Root_CoinAnime).Play(Root_CoinAnime.InverseTransformPoint(startPos.Value), Root_CoinAnime.InverseTransformPoint(Im_Icon.transform.position), null);
                 creatCoinInterval = 0.1f;
             }
-            // The time step is fixedDeltaTime even though this runs once per rendered frame.
-            duration -= Time.fixedDeltaTime;
-            creatCoinInterval -= Time.fixedDeltaTime;
+            // Each frame takes off its own unscaled time, so the count lasts m_AnimeDuration seconds.
+            duration -= Time.unscaledDeltaTime;
+            creatCoinInterval -= Time.unscaledDeltaTime;
             return duration > 0;
         });
         Label_Num.text = $"{newNum}";

@@ -45,6 +45,7 @@ public class UIMessageBox : UIWindowBase
         // message.
         if (Co_FloatClose != null)
             StopCoroutine(Co_FloatClose);
+        m_CanvasGroup.alpha = 1;
         Co_FloatClose = StartCoroutine(FloatClose());
     }
 

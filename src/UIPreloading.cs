@@ -84,7 +84,7 @@ public class UIPreloading : UIWindowBase
         int count = 1;
         yield return new WaitWhile(() =>
         {
-            duration -= Time.fixedUnscaledDeltaTime;
+            duration -= Time.unscaledDeltaTime;
             if (duration <= 0)
             {
                 // Shows one to m_PointMaxNum dots in turn, one step every m_Duration seconds of
@@ -109,7 +109,7 @@ public class UIPreloading : UIWindowBase
         float duration = m_CloseDutation;
         yield return new WaitWhile(() =>
         {
-            duration -= Time.fixedDeltaTime;
+            duration -= Time.unscaledDeltaTime;
             // The fade uses 1 - duration, so it reaches zero after one second even with
             // m_CloseDutation at 2, then holds until the timer runs out.
             m_Group.alpha = Mathf.Lerp(1f, 0f, 1 - duration);

@@ -95,9 +95,8 @@ public class UIWindowBase : MonoBehaviour
         {
             transform.position = Vector3.Lerp(startPos, endPos, 1 - duration / 0.5f);
             transform.localScale = Vector3.one * (duration / 0.5f);
-            // This takes off a fixed step each frame, not the real frame time, so the move lasts a
-            // set number of frames: with a 0.02 step, 0.5 / 0.02 = 25 frames.
-            duration -= Time.fixedUnscaledDeltaTime;
+            // Each frame takes off its own unscaled time, so the move lasts half a second.
+            duration -= Time.unscaledDeltaTime;
             return (duration > 0);
         });
         Close();

@@ -326,6 +326,7 @@ internal static class EngineCore
     {
         Time.frameCount++;
         Time.deltaTime = dt * Time.timeScale;
+        Time.unscaledDeltaTime = dt;
         Time.s_Time += Time.deltaTime;
         Time.s_Realtime += dt;
         Input.NextFrame();

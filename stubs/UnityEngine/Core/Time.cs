@@ -11,12 +11,12 @@ public static class Time
     public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoadTime);
     public static int frameCount { get; internal set; }
     public static float fixedDeltaTime { get; set; } = 0.02f;
-    public static float fixedUnscaledDeltaTime => fixedDeltaTime;
+    public static float unscaledDeltaTime { get; internal set; }
     public static float timeScale { get => s_TimeScale; set => s_TimeScale = value < 0 ? 0 : value; }
 
     internal static void Reset()
     {
-        s_TimeScale = 1f; deltaTime = 0; s_Time = s_Realtime = s_LevelLoadTime = 0;
+        s_TimeScale = 1f; deltaTime = unscaledDeltaTime = 0; s_Time = s_Realtime = s_LevelLoadTime = 0;
         frameCount = 0; fixedDeltaTime = 0.02f;
     }
 }
