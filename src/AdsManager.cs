@@ -306,7 +306,7 @@ public partial class AdsManager : MonoBehaviour
         IsPlayingFreeRewardVideo = true;
         UnityEngine.Debug.Log($"<color=red>{"开始播放激励视频"}</color>");
         MagicTavernHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Play, (int)m_RewardVideoType, MagicTavernHelper.ADS_FAILED.None);
-        FacebookEventHelper.TrackRewardedVideoStart(m_RewardVideoType.ToString(), MagicTavernHelper.RenveVanHelperLevel(EAdsType.rewardedVideo.ToString()));
+        FacebookEventHelper.TrackRewardedVideoStart(m_RewardVideoType.ToString(), MagicTavernHelper.GetAdsLevel(EAdsType.rewardedVideo.ToString()));
         if (RewardStartHandle != null)
         {
             RewardStartHandle();
@@ -325,13 +325,13 @@ public partial class AdsManager : MonoBehaviour
         if (isGet)
         {
             MagicTavernHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Finish, (int)m_RewardVideoType, MagicTavernHelper.ADS_FAILED.None);
-            FacebookEventHelper.TrackRewardedVideoRewardReceived(m_RewardVideoType.ToString(), MagicTavernHelper.RenveVanHelperLevel(EAdsType.rewardedVideo.ToString()));
+            FacebookEventHelper.TrackRewardedVideoRewardReceived(m_RewardVideoType.ToString(), MagicTavernHelper.GetAdsLevel(EAdsType.rewardedVideo.ToString()));
         }
         else
         {
             MagicTavernHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Fail, (int)m_RewardVideoType, MagicTavernHelper.ADS_FAILED.UserCancel);
         }
-        FacebookEventHelper.TrackRewardedVideoEnd(m_RewardVideoType.ToString(), MagicTavernHelper.RenveVanHelperLevel(EAdsType.rewardedVideo.ToString()));
+        FacebookEventHelper.TrackRewardedVideoEnd(m_RewardVideoType.ToString(), MagicTavernHelper.GetAdsLevel(EAdsType.rewardedVideo.ToString()));
         // Cleared before its one call, so each handler fires at most once per request and may
         // request the next ad.
         if (RewardCloseHandle != null)
@@ -484,8 +484,7 @@ public partial class AdsManager : MonoBehaviour
 
     private static void OnAdsClick(int action)
     {
-        // Action codes map as in the list below. 5 and any other value are ignored, and the
-        // literal 4 equals EActionType.Click.
+        // Action codes map as in the list below. 5 and any other value are ignored.
         UnityEngine.Debug.Log("Click Ad call back, action = " + action);
         // action =1:banner,2:插屏,3:激励,4:Cross,6:Native
         if (action == 1)
@@ -496,18 +495,18 @@ public partial class AdsManager : MonoBehaviour
         else if (action == 2)
         { 
             UnityEngine.Debug.Log($"<color=red>{"点击插屏"}</color>");
-            MagicTavernHelper.TrackADS(EAdsType.interstitial.ToString(), 4, (int)InterstitialType, MagicTavernHelper.ADS_FAILED.None);
+            MagicTavernHelper.TrackADS(EAdsType.interstitial.ToString(), (int)EActionType.Click, (int)InterstitialType, MagicTavernHelper.ADS_FAILED.None);
         }
         else if (action == 3)
         {
             UnityEngine.Debug.Log($"<color=red>{"点击激励"}</color>");
             MagicTavernHelper.TrackADS(EAdsType.rewardedVideo.ToString(), (int)EActionType.Click, (int)m_RewardVideoType, MagicTavernHelper.ADS_FAILED.None);
-            FacebookEventHelper.TrackRewardedVideoClick(m_RewardVideoType.ToString(), MagicTavernHelper.RenveVanHelperLevel(EAdsType.rewardedVideo.ToString()));
+            FacebookEventHelper.TrackRewardedVideoClick(m_RewardVideoType.ToString(), MagicTavernHelper.GetAdsLevel(EAdsType.rewardedVideo.ToString()));
         }
         else if (action == 4)
         {
             UnityEngine.Debug.Log($"<color=red>{"点击交叉推广"}</color>");
-            MagicTavernHelper.TrackADS(EAdsType.showCross.ToString(), 4, (int)m_CrossType, MagicTavernHelper.ADS_FAILED.None);
+            MagicTavernHelper.TrackADS(EAdsType.showCross.ToString(), (int)EActionType.Click, (int)m_CrossType, MagicTavernHelper.ADS_FAILED.None);
         }
         else if (action == 6)
         {
@@ -531,7 +530,7 @@ public class CrossPromoView : MonoBehaviour
     {
         // Unity's bool conversion is false for a destroyed object as well as for null, so a
         // destroyed instance is recreated.
-        if (!((bool)_instance))
+        if (!_instance)
         {
             _instance = new GameObject("CrossPromoObj").AddComponent<CrossPromoView>();
             DontDestroyOnLoad(_instance.gameObject);

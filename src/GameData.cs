@@ -113,7 +113,6 @@ public class GameData
             return;
         }
 
-        bool analytics = GetGDPR_Analytics();
         bool ads = GetGDPR_ADS();
 
         WJUtils.setGDPRAdsConsent(ads);
@@ -158,17 +157,17 @@ public class GameData
     /// milestone still fires later if the flag was never set when the count was crossed.
     /// </summary>
     public static void Track_AF_WatchInterTimes() {
-        int watchVideo = PlayerPrefs.GetInt(KEY_WATCH_INTER_TIMES, 0) + 1;
-        PlayerPrefs.SetInt(KEY_WATCH_INTER_TIMES, watchVideo);
+        int watchInter = PlayerPrefs.GetInt(KEY_WATCH_INTER_TIMES, 0) + 1;
+        PlayerPrefs.SetInt(KEY_WATCH_INTER_TIMES, watchInter);
         PlayerPrefs.Save();
 
-        if (watchVideo >= 10 && PlayerPrefs.GetInt("watch_inter_10", 0) == 0) {
+        if (watchInter >= 10 && PlayerPrefs.GetInt("watch_inter_10", 0) == 0) {
             PlayerPrefs.SetInt("watch_inter_10", 1);
             PlayerPrefs.Save();
 
             FacebookEventHelper.TrackEvent("watch_inter_10");
         }
-        if (watchVideo >= 25 && PlayerPrefs.GetInt("watch_inter_25", 0) == 0) {
+        if (watchInter >= 25 && PlayerPrefs.GetInt("watch_inter_25", 0) == 0) {
             PlayerPrefs.SetInt("watch_inter_25", 1);
             PlayerPrefs.Save();
 
@@ -194,17 +193,17 @@ public class GameData
         }
     }
     public static void Track_AF_ClickVideoTimes() {
-        int watchVideo = PlayerPrefs.GetInt(KEY_CLICK_VIDEO_TIMES, 0) + 1;
-        PlayerPrefs.SetInt(KEY_CLICK_VIDEO_TIMES, watchVideo);
+        int clickVideo = PlayerPrefs.GetInt(KEY_CLICK_VIDEO_TIMES, 0) + 1;
+        PlayerPrefs.SetInt(KEY_CLICK_VIDEO_TIMES, clickVideo);
         PlayerPrefs.Save();
 
-        if (watchVideo >= 5 && PlayerPrefs.GetInt("click_reward_5", 0) == 0) {
+        if (clickVideo >= 5 && PlayerPrefs.GetInt("click_reward_5", 0) == 0) {
             PlayerPrefs.SetInt("click_reward_5", 1);
             PlayerPrefs.Save();
 
             FacebookEventHelper.TrackEvent("click_reward_5");
         }
-        if (watchVideo >= 15 && PlayerPrefs.GetInt("click_reward_15", 0) == 0) {
+        if (clickVideo >= 15 && PlayerPrefs.GetInt("click_reward_15", 0) == 0) {
             PlayerPrefs.SetInt("click_reward_15", 1);
             PlayerPrefs.Save();
 
@@ -339,8 +338,6 @@ public class GameData
 
             
         }
-        var dif = DateTime.Now - lastDate;
-        int days = dif.Days;
     }
     public static DateTime GetLoginDate() {
         string[] dates = PlayerPrefs.GetString(KEY_LOGIN_DATE, "1970-1-1").Split('-');

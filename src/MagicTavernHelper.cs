@@ -134,7 +134,7 @@ public static class MagicTavernHelper
     /// <summary>
     /// The level stored by the last SetAdsGameState, for the ad events of Facebook.
     /// </summary>
-    public static int RenveVanHelperLevel(string adsType)
+    public static int GetAdsLevel(string adsType)
     {
         return s_AdsLevel;
     }

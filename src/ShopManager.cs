@@ -82,16 +82,14 @@ public class ShopManager : MonoBehaviour
                     var skuInfo = IapManager.GetSkuInfo(config.IapId);
                     float iapPrice = float.Parse(skuInfo.numericPrice);
                     string currencyCode = skuInfo.currency;
-                    var itemid = skuInfo.identifier;
-                    var key = config.key;
 
                     if (!configKey.Equals("VIP"))
                     {
-                        int revenue = Convert.ToInt32(Convert.ToSingle(skuInfo.numericPrice) * 100); // 需要保留两位小数，所以特地乘以100，然后拿到的是美分，比如0.99变成99
-                        var key2 = revenue + "." + currencyCode; // 变成99.USD
+                        int revenue = Convert.ToInt32(iapPrice * 100); // 需要保留两位小数，所以特地乘以100，然后拿到的是美分，比如0.99变成99
+                        var payAmount = revenue + "." + currencyCode; // 变成99.USD
                         MagicTavernHelper.Track("iap", 2, iapSource, iapType);
                         // $pay字段给数数汇报
-                        MagicTavernHelper.Track("$pay", iapSource, config.key, key2);
+                        MagicTavernHelper.Track("$pay", iapSource, config.key, payAmount);
 
                     }
                 }
