@@ -118,15 +118,15 @@ public class GModeEraseDrag : GModeEraseBase
         // points with mid first and end last.
         float t = 1f / segments;
 
-        Vector2[] array = new Vector2[segments - 1 + 2];
-        array[0] = mid;
-        for (int i = 1; i < array.Length; i++)
+        Vector2[] curve = new Vector2[segments + 1];
+        curve[0] = mid;
+        for (int i = 1; i < curve.Length; i++)
         {
             float newT = t * i;
-            array[i] = (1 - newT) * (1 - newT) * mid + 2 * newT * (1 - newT) * start + newT * newT * end;
+            curve[i] = (1 - newT) * (1 - newT) * mid + 2 * newT * (1 - newT) * start + newT * newT * end;
         }
-        array[array.Length - 1] = end;
+        curve[curve.Length - 1] = end;
 
-        return array;
+        return curve;
     }
 }

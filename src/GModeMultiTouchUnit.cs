@@ -29,7 +29,7 @@ public class GModeMultiTouchUnit : MonoBehaviour, IPointerDownHandler, IPointerU
     private Vector3 m_TargetPosition;
     private Vector3 m_NowPosition;
     private bool b_IsPress = false;
-    private float deltaTime;
+    private float moveProgress;
     // Start is called before the first frame update
     void Start()
     {
@@ -43,14 +43,14 @@ public class GModeMultiTouchUnit : MonoBehaviour, IPointerDownHandler, IPointerU
     {
         if (b_IsPress || IsFinish)
         {
-            // deltaTime is a Lerp factor that grows by moveSpeed per second from the last press or
+            // moveProgress is the Lerp factor; it grows by moveSpeed per second from the last press or
             // release; at the default 10 the move completes in 0.1 seconds and then clamps at the
             // target.
-            targetObj.position = Vector3.Lerp(m_NowPosition, m_TargetPosition, deltaTime);
+            targetObj.position = Vector3.Lerp(m_NowPosition, m_TargetPosition, moveProgress);
         }
         else
         {
-            targetObj.position = Vector3.Lerp(m_NowPosition, m_DefaultPosition, deltaTime);
+            targetObj.position = Vector3.Lerp(m_NowPosition, m_DefaultPosition, moveProgress);
         }
 
         if (b_IsPress && !IsFinish)
@@ -59,7 +59,7 @@ public class GModeMultiTouchUnit : MonoBehaviour, IPointerDownHandler, IPointerU
             Common.PlaySoundEffect("Common:stonedoor");
         }
 
-        deltaTime += Time.deltaTime * moveSpeed;
+        moveProgress += Time.deltaTime * moveSpeed;
 
         if (IsFinish)
         {
@@ -75,7 +75,7 @@ public class GModeMultiTouchUnit : MonoBehaviour, IPointerDownHandler, IPointerU
             return;
         }
         // Restarting the Lerp from the current position avoids a jump when pressing mid-return.
-        deltaTime = 0;
+        moveProgress = 0;
         m_NowPosition = targetObj.position;
         m_SpriteRenderer.sprite = spritePress;
         b_IsPress = true;
@@ -89,7 +89,7 @@ public class GModeMultiTouchUnit : MonoBehaviour, IPointerDownHandler, IPointerU
             return;
         }
         m_SpriteRenderer.sprite = spriteNormal;
-        deltaTime = 0;
+        moveProgress = 0;
         m_NowPosition = targetObj.position;
     }
 }

@@ -93,7 +93,6 @@ public class GModePhysicsLine : GModeBase
         {
             if (lastMosPos != Camera.main.ScreenToWorldPoint(Input.mousePosition))
             {
-                float speed = Vector3.Distance(lastMosPos, Camera.main.ScreenToWorldPoint(Input.mousePosition));
                 m_Pencil.position = new Vector3(lastMosPos.x, lastMosPos.y, 0);
                 m_Pencil.gameObject.SetActive(true);
                 m_Pencil.GetComponent<TrignometricRotation>().enabled = true;
@@ -131,21 +130,21 @@ public class GModePhysicsLine : GModeBase
                     currentBoxCollider2D.size = new Vector3((LastTempMousePos - curTempMousePos).magnitude, 0.1f, 0.1f);
                     currentBoxCollider2D.enabled = false;
                     currentBoxCollider2D.gameObject.layer = LayerMask.NameToLayer(m_IgnoreCharacterLayer ? "IgnoreCharacter" : "Default");
-                    Vector2 point = currentColliderObject.transform.TransformDirection(Vector2.right);
-                    Vector2 Updown_point = currentColliderObject.transform.TransformDirection(Vector2.up);
+                    Vector2 along = currentColliderObject.transform.TransformDirection(Vector2.right);
+                    Vector2 across = currentColliderObject.transform.TransformDirection(Vector2.up);
                     // Three rays start one segment length behind the centre (top, middle and
                     // bottom edge) and run forward to the pointer, so the segment is checked for
                     // other colliders across its width.
-                    Vector2 texPos1 = (Vector2)currentColliderObject.transform.position + -point * currentBoxCollider2D.size.x;
-                    Vector2 texPos2 = (Vector2)currentColliderObject.transform.position + Updown_point * (currentBoxCollider2D.size.y / 2) + -point * currentBoxCollider2D.size.x;
-                    Vector2 texPos3 = (Vector2)currentColliderObject.transform.position + -Updown_point * (currentBoxCollider2D.size.y / 2) + -point * currentBoxCollider2D.size.x;
+                    Vector2 texPos1 = (Vector2)currentColliderObject.transform.position + -along * currentBoxCollider2D.size.x;
+                    Vector2 texPos2 = (Vector2)currentColliderObject.transform.position + across * (currentBoxCollider2D.size.y / 2) + -along * currentBoxCollider2D.size.x;
+                    Vector2 texPos3 = (Vector2)currentColliderObject.transform.position + -across * (currentBoxCollider2D.size.y / 2) + -along * currentBoxCollider2D.size.x;
                     Vector2 dir = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition) - texPos1;
                     float distance = dir.magnitude;
                     //射线检测有没有除画线以外的碰撞器，有的话就删除画线
                     //射线3个，有任意一个碰到别的碰撞物就不继续画
-                    RaycastHit2D tex1 = Physics2D.Raycast(texPos1, point, distance, Camera.main.cullingMask);
-                    RaycastHit2D tex2 = Physics2D.Raycast(texPos2, point, distance, Camera.main.cullingMask);
-                    RaycastHit2D tex3 = Physics2D.Raycast(texPos3, point, distance, Camera.main.cullingMask);
+                    RaycastHit2D tex1 = Physics2D.Raycast(texPos1, along, distance, Camera.main.cullingMask);
+                    RaycastHit2D tex2 = Physics2D.Raycast(texPos2, along, distance, Camera.main.cullingMask);
+                    RaycastHit2D tex3 = Physics2D.Raycast(texPos3, along, distance, Camera.main.cullingMask);
                     if (tex1.collider != null || tex2.collider != null || tex3.collider != null)
                     {
                         GameObject gm;

@@ -162,19 +162,16 @@ public class GModeSlingShot : GModeBase, IBeginDragHandler, IDragHandler, IEndDr
         pointPos[0] = startPos;
 
         // Same initial velocity as OnEndDrag uses for the launch.
-        Vector2 end = new Vector2(dir.x, dir.y) * shotSpeed * distanceRatio;
-
-        float angle = Vector2.Angle(end, new Vector2(1, 0));
+        Vector2 velocity = new Vector2(dir.x, dir.y) * shotSpeed * distanceRatio;
 
         //对比末端坐标点主要差异不同的公式，给数组填充固定数量的坐标节点
-        float dividedRate = pathSegmentsScale / end.magnitude;
 
         for (int i = 1; i < pathSegmentsCount; i++)
         {
             // Each point is 5 fixed steps apart in time; with the usual 0.02 fixed step that is
             // 0.1 seconds, plotted as p = start + v*t + ½g*t².
             float t = i * Time.fixedDeltaTime * 5;
-            pointPos[i] = (Vector2)pointPos[0] + end * t + 0.5f * Physics2D.gravity * Mathf.Pow(t, 2);
+            pointPos[i] = (Vector2)pointPos[0] + velocity * t + 0.5f * Physics2D.gravity * Mathf.Pow(t, 2);
         }
 
         //更新线上面的节点数量

@@ -125,8 +125,7 @@ public class SpineAutoAttach : MonoBehaviour
             }
             else
             {
-                var region_attachment = region.ToRegionAttachment(region.name, scale);
-                slot.Attachment = region_attachment;
+                slot.Attachment = region.ToRegionAttachment(region.name, scale);
             }
             List_ColorSlots.Add(slot);
             List_LastSlots.Remove(slot);

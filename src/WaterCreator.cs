@@ -30,7 +30,7 @@ public class WaterCreator : MonoBehaviour
  
             go.transform.position = new Vector2(Random.Range(transform.position.x - creatRange.x / 2, transform.position.x + creatRange.x / 2), Random.Range(transform.position.y - creatRange.y / 2, transform.position.y + creatRange.y / 2));
             // Parented after placement, so the position set above stays in world space.
-            go.transform.parent = (transform);
+            go.transform.parent = transform;
  
             lastSpawnTime = Time.time;
         }
