@@ -60,7 +60,7 @@ public class SoundTemplate
 			// The stored key also gets a trailing colon, so a match ends on a part boundary.
 			// "Common:scan:" matches "Common:scan" but not "Common:scan2", and "Common:" matches
 			// every row.
-			if((kv.Key.ToString()+":").StartsWith(key)){
+			if((kv.Key+":").StartsWith(key)){
 				list.Add(kv.Value);
 			}
 		}

@@ -203,11 +203,11 @@ public class UIManager : MonoBehaviour {
     // *** 移除所有視窗 ***
     public void CloseAllWindow()
     {
-        var arry = List_Window.ToArray();
-        for( int i = 0; i < arry.Length; i++ ) {
-            if( arry[i].gameObject.name != EUIName.GDPRTips.ToString() ) {
-                arry[i].Close();
-                List_Window.Remove( arry[i] );
+        var windows = List_Window.ToArray();
+        for( int i = 0; i < windows.Length; i++ ) {
+            if( windows[i].gameObject.name != EUIName.GDPRTips.ToString() ) {
+                windows[i].Close();
+                List_Window.Remove( windows[i] );
             }
         }
     }
@@ -365,12 +365,12 @@ public class UIManager : MonoBehaviour {
             return;
         }
         CancelInvoke( "ShowCrossPromoView" );
-        float WIDTH = m_CrossPromoView.sizeDelta.x * Instance.m_Canvas.scaleFactor;
-        float HEIGHT = m_CrossPromoView.sizeDelta.y * Instance.m_Canvas.scaleFactor;
+        float width = m_CrossPromoView.sizeDelta.x * Instance.m_Canvas.scaleFactor;
+        float height = m_CrossPromoView.sizeDelta.y * Instance.m_Canvas.scaleFactor;
 
-        Vector3 VC3 = Instance.m_Camera.WorldToViewportPoint( m_CrossPromoView.position );
+        Vector3 viewportPos = Instance.m_Camera.WorldToViewportPoint( m_CrossPromoView.position );
 
-        CrossPromoView._instance.Show(VC3.x, VC3.y, WIDTH, HEIGHT, -m_CrossPromoView.localEulerAngles.z, false, "");
+        CrossPromoView._instance.Show(viewportPos.x, viewportPos.y, width, height, -m_CrossPromoView.localEulerAngles.z, false, "");
     }
 
     public static void GameShare()

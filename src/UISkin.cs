@@ -33,14 +33,14 @@ public class UISkin : UIWindowBase
 		// window's UI.
 		m_Spine.sortingOrder = Depth + 1;
 		// ▲创建道具项
-		List<SkinConfig> arrKey = new List<SkinConfig>(SkinSetting.Instance.Skins);
+		List<SkinConfig> skins = new List<SkinConfig>(SkinSetting.Instance.Skins);
 		// Sorts a copy by IndexUI, so the shared Skins list keeps its own order.
-		arrKey.Sort((x, y) =>
+		skins.Sort((x, y) =>
 		{
 			return x.IndexUI.CompareTo(y.IndexUI);
 		});
 		GameObject floor = null;
-		for (int i = 0; i < arrKey.Count; i++)
+		for (int i = 0; i < skins.Count; i++)
 		{
 			// Three items per row, with rows starting at i = 0, 3, 6. For example, 7 skins make 3
 			// rows, the last holding one. floor is set at i = 0, so it is never null below.
@@ -49,7 +49,7 @@ public class UISkin : UIWindowBase
 				floor = Instantiate(Obj_Floor, m_Scroll.content);
 			}
 			var item = Instantiate(Obj_Item, floor.transform);
-			item.Init(arrKey[i]);
+			item.Init(skins[i]);
 			if (item.IsSelect)
 			{
 				// Marks the skin already in use, without playing the character animation.

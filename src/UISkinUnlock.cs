@@ -39,7 +39,7 @@ public class UISkinUnlock : UIWindowBase
 		b_IsLevelSkin = isLevelSkin;
 		if (!isLevelSkin)
 		{
-			Im_Mask.color = new Color(1, 1, 1, 1);
+			Im_Mask.color = Color.white;
 			GetComponent<Animation>().enabled = true;
 			m_Spine.GetComponent<SpineAutoAttach>().forceSetSkin = config;
 			m_Spine.GetComponent<SpineAutoAttach>().enabled = true;

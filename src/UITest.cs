@@ -21,9 +21,9 @@ public class UITest : UIWindowBase
 		// others.
 		Debug.Log("===Applovin Mediation Hide Volume: " + AudioListener.volume);
 		Debug.Log($"===Applovin Mediation Hide Pause: {AudioListener.pause}");
-		var arr = FindObjectsOfType<AudioListener>();
-		Debug.Log("===Applovin Mediation listeners count: " + arr.Length);
-		var audioListener = arr.Length > 0 ? arr[0] : null;
+		var listeners = FindObjectsOfType<AudioListener>();
+		Debug.Log("===Applovin Mediation listeners count: " + listeners.Length);
+		var audioListener = listeners.Length > 0 ? listeners[0] : null;
 		Debug.Log($"===Applovin Mediation Object Active: {(audioListener == null ? "null" : audioListener.gameObject.activeSelf.ToString())}");
 		Debug.Log("===Applovin Mediation Hide listener: " + audioListener + "==" + (audioListener == null ? "null" : audioListener.enabled.ToString()));
 		Debug.Log($"===Applovin Mediation Hide Mute: {WJSound2D.Mute}");

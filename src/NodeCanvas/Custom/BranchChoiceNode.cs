@@ -44,7 +44,7 @@ namespace NodeCanvas.Custom
             {
                 icons.Add(branchChoices[i].Icon);
             }
-            string text = dialogText == null ? "" : (string)(LocalizationObject<string>)dialogText;
+            string text = dialogText == null ? "" : (string)dialogText;
             // Icons go to the UI in list order, so the index it returns to OnSelect maps onto the
             // same choice.
             UIBranchChoice.CreatChoice(text, dialogArrowLeft, icons.ToArray(), OnSelect);

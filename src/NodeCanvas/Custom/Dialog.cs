@@ -21,10 +21,10 @@ namespace NodeCanvas.Custom
             get
             {
                 if (dialogText == null) return "";
-                // The config is cast through LocalizationObject<string> to get its localized text.
-                // The editor label then shows at most 30 characters of it.
-                string temp = (string)(LocalizationObject<string>)dialogText;
-                return string.Format("<i>' {0} '</i>", temp.CapLength(30));
+                // The config converts to its localized text. The editor label then shows at most
+                // 30 characters of it.
+                string text = (string)dialogText;
+                return string.Format("<i>' {0} '</i>", text.CapLength(30));
             }
         }
 

@@ -16,7 +16,7 @@ namespace NodeCanvas.Custom
         {
             get
             {
-                return "PlayAudio " + (string.IsNullOrEmpty(audioKey) ? "" : audioKey.ToString());
+                return "PlayAudio " + (string.IsNullOrEmpty(audioKey) ? "" : audioKey);
             }
         }
 

@@ -15,7 +15,7 @@ namespace NodeCanvas.Custom
         {
             get
             {
-                return "StopAudio " + (string.IsNullOrEmpty(audioKey) ? "" : audioKey.ToString());
+                return "StopAudio " + (string.IsNullOrEmpty(audioKey) ? "" : audioKey);
             }
         }
 
