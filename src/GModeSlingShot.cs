@@ -165,7 +165,6 @@ public class GModeSlingShot : GModeBase, IBeginDragHandler, IDragHandler, IEndDr
         Vector2 velocity = new Vector2(dir.x, dir.y) * shotSpeed * distanceRatio;
 
         //对比末端坐标点主要差异不同的公式，给数组填充固定数量的坐标节点
-
         for (int i = 1; i < pathSegmentsCount; i++)
         {
             // Each point is 5 fixed steps apart in time; with the usual 0.02 fixed step that is
